@@ -29,9 +29,8 @@ public class Achievements : EL_XMLImportSingleton<Achievements> {
 		int aOwnedCoin = Coin.GetCount();
 		int aStageIndex = Stages.GetCurrentIndex();
 
-		// These two flags are never set true here, so those STAGE_CLEAR cases always report 0.
-		bool aIsAllStageClear = false;
-		bool aIsOddClear = false;
+		bool aIsAllStageClear = Stages.IsAllStageClear();
+		bool aIsOddClear = Stages.IsSpecialStageClear();
 
 		// 印章対象キャラクター
 		const int SEAL_TARGET_COUNT = 3;

@@ -27,7 +27,7 @@ public class SceneManager : EL_Singleton<SceneManager>
 	// シーン遷移中か
 	public static bool								IsChangeScene()							{ return sIsChangeScene; }
 	// シーンの変更（変更要求したらtrue）
-	public static bool								RequestScene(Game.Scene iScene, bool iIsReload)
+	public static bool								RequestScene(Game.Scene iScene, bool iIsReload = false)
 	{
 		if (IsChangeScene())				return false;
 		if (!iIsReload && (GetRequestScene() == iScene))	return false;

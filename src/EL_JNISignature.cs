@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Builds JNI type signature strings for calls into Java.
 /// </summary>
-public class JNISignature
+public class EL_JNISignature
 {
 	public const string VOID	= "V";
 	public const string BOOL	= "Z";
