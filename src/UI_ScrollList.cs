@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// A scroll position along x: 0 shows the start, -GetScrollMax().x the end.
+/// </summary>
+public class UI_Scroll : MonoBehaviour
+{
+	protected Vector2 mScroll;
+	protected Vector2 mScrollMax;
+
+	public Vector2 GetScroll()		{ return mScroll; }
+	public Vector2 GetScrollMin()	{ return Vector2.zero; }
+	public Vector2 GetScrollMax()	{ return mScrollMax; }
+}
+
+/// <summary>
+/// A row of items, ViewWidth of it seen at once, dragged with the pointer while enabled. Items
+/// become its children, so their buttons reach the menu above it.
+/// </summary>
+public class UI_ScrollList : UI_Scroll
+{
+	public float ItemWidth = 100f;
+	public float ViewWidth = 400f;
+
+	private List<UI_ScrollListItem> mItems = new List<UI_ScrollListItem>();
+	private bool mIsEnabled = true;
+	private bool mIsDrag;
+	private float mDragX;
+
+	public void AddItem(UI_ScrollListItem iItem)
+	{
+		iItem.transform.parent = transform;
+		mItems.Add(iItem);
+		SetScroll(mScroll);
+	}
+
+	// The items themselves are their owner's to destroy.
+	public void ClearItems()
+	{
+		mItems.Clear();
+		SetScroll(Vector2.zero);
+	}
+
+	public void SetEnabled(bool iIsEnabled)
+	{
+		mIsEnabled = iIsEnabled;
+		Stop();
+	}
+
+	public void Stop()
+	{
+		mIsDrag = false;
+	}
+
+	public void SetScroll(Vector2 iScroll)
+	{
+		mScrollMax = new Vector2(Mathf.Max(mItems.Count * ItemWidth - ViewWidth, 0f), 0f);
+		mScroll = new Vector2(Mathf.Clamp(iScroll.x, -mScrollMax.x, 0f), 0f);
+		for (int i = 0; i < mItems.Count; i++) {
+			mItems[i].transform.localPosition = new Vector3(mScroll.x + i * ItemWidth, 0f, 0f);
+		}
+	}
+
+	private void Update()
+	{
+		if (!mIsEnabled || !Input.GetMouseButton(0)) {
+			Stop();
+			return;
+		}
+		float aX = Input.mousePosition.x;
+		if (mIsDrag) {
+			SetScroll(new Vector2(mScroll.x + aX - mDragX, 0f));
+		}
+		mDragX = aX;
+		mIsDrag = true;
+	}
+}
+
+public class UI_ScrollListItem : MonoBehaviour
+{
+}
