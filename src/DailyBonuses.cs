@@ -45,6 +45,7 @@ public class DailyBonuses : EL_XMLImportSingleton<DailyBonuses>
 		DailyBonus aBonus = sBonuses[sPayableBonusIndex];
 		Coin.Add(aBonus.Coin);
 		GUIManager.BootCommonDialogOK(iResumeObject, GameStrings.GetStringFormat("DailyBonus_Message", sPayableBonusCount, aBonus.Coin));
+		GUIManager.UpdateStatusAll();
 
 		sPayableBonusCount++;
 		sPayableBonusIndex = (sPayableBonusIndex + 1) % sBonuses.Length;

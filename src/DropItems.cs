@@ -6,6 +6,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class DropItems
 {
+	public const int ITEM_MAX = 5;	// the result screen's treasure boxes
+
 	private static			int				sCoin	= 0;
 	private static			List<Item>		sItems	= new List<Item>();
 
@@ -13,7 +15,7 @@ public static class DropItems
 	public static			int				GetCoin()				{ return sCoin; }
 	public static			int				GetItemCount()			{ return sItems.Count; }
 	public static			Item			GetItem(int iIndex)		{ return sItems[iIndex]; }
-	public static			void			AddItem(Item iItem)		{ sItems.Add(iItem); }
+	public static			void			AddItem(Item iItem)		{ if (sItems.Count < ITEM_MAX) sItems.Add(iItem); }
 
 	public static void AddCoin(int iCoin)
 	{

@@ -575,7 +575,7 @@ public class Menu_Main : ELEZ_Menu
 			}
 			
 			// The item tab lists consumable items first, then in-app products.
-			foreach( Product aProduct in Products.GetProducts() )
+			foreach( Product aProduct in new List<Product>( Products.GetProducts() ) { Products.GetRestoreDummyProduct() } )
 			{
 				aItem = new ShopItem_Product( aProduct );
 				aItemUIs = ( UI_ShopItem )Instantiate( ShopItemUI );

@@ -25,7 +25,7 @@ public class UI_ShopItem : MonoBehaviour
 		GetComponent<SpriteText>().Text = mItem.GetName();
 		Level.Text = mItem.GetLevelText();
 		Price.Text = mItem.GetPriceText();
-		Mark.Text = (mItem.IsSelected() ? "> " : string.Empty) + (mItem.IsNew() ? GameStrings.GetString("Shop_New") : string.Empty);
+		Mark.Text = ((mItem.IsSelected() ? ">" : string.Empty) + " " + (mItem.IsNew() ? GameStrings.GetString("Shop_New") : string.Empty)).Trim();
 	}
 }
 

@@ -95,7 +95,14 @@ public class PlayerHost
 		if (aFound.Count == 0)
 			aFound = aButtons.Where(aButton => aButton.GetComponentsInChildren<SpriteText>().Any(aText => !aText.IsHidden() && aText.Text == aName)).ToList();
 		if (aNumber < 1 || aNumber > aFound.Count) mOut.WriteLine("no button " + iTarget);
-		else aFound[aNumber - 1].Press();
+		else Invoke(() => aFound[aNumber - 1].Press());
+	}
+
+	// Game code called from here fails as a message does in the engine: the error is printed, the game goes on.
+	private void Invoke(Action iAction)
+	{
+		try { iAction(); }
+		catch (Exception e) { mOut.WriteLine("Error: " + (e is TargetInvocationException ? e.InnerException : e)); }
 	}
 
 	private static IEnumerable<ELEZ_Menu> MenusTopFirst()
@@ -169,11 +176,10 @@ public class PlayerHost
 			return;
 		}
 		object[] aValues = aMethod.GetParameters().Select((p, i) => Parse(iArgs[i + 1], p.ParameterType)).ToArray();
-		try {
+		Invoke(() => {
 			object aResult = aMethod.Invoke(null, aValues);
 			if (aMethod.ReturnType != typeof(void)) mOut.WriteLine(Format(aResult));
-		}
-		catch (TargetInvocationException e) { mOut.WriteLine("Error: " + e.InnerException); }
+		});
 	}
 
 	private static object Parse(string iText, Type iType)
