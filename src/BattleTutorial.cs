@@ -66,6 +66,8 @@ public class BattleTutorial : MonoBehaviour
 		mIsSteer = false;
 		if (BattleManager.IsVictory()) {
 			SetFinish(true);
+			// Menu_Result has already saved the win, before this frame.
+			GameData.Save(true);
 		}
 	}
 

@@ -132,10 +132,11 @@ public class GUIManager : EL_Singleton<GUIManager>
 		aDialog.Setup(iMessage, iIsYesNo);
 		aDialog.Boot(iResumeObject);
 	}
-	// 画面幅と基準幅の比を通知（ResolutionAdjustment が受ける）
+	// 基準の高さに揃えた画面幅と基準幅の比（縦横比の比）を通知（ResolutionAdjustment が受ける）
 	private static void							AdjustResolution(GameObject iObject)
 	{
-		iObject.BroadcastMessage("OnResolutionAdjustment", Screen.width / GetBasedResolution().x, SendMessageOptions.DontRequireReceiver);
+		Vector2 aBased = GetBasedResolution();
+		iObject.BroadcastMessage("OnResolutionAdjustment", Screen.width * aBased.y / Screen.height / aBased.x, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void								OnDialogFinish(ELEZ_Dialog iDialog)

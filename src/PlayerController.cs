@@ -33,6 +33,8 @@ public class PlayerController : UnitController {
 		UnitParameters aParameters = CreateParameters( UnitClass.PLAYER, UnitKind.PARTY, aStatusHP.GetHP(), 0f, mPowerShort, SHORT_REACH, ATTACK_INTERVAL / mSpeedRate );
 		// The player stays until BattleManager has seen its death clip end.
 		aParameters.IsDeathDestroy = false;
+		// Stands on the gate with no size of its own, so a blow that reaches it reaches the gate too.
+		aParameters.Size = 0f;
 		Setup( aParameters );
 		ChangeState( UnitState.IDLE );
 	}

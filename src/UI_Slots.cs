@@ -69,7 +69,9 @@ public class UI_PartySlot : UI_CastSlot
 
 	protected override string GetLabel()
 	{
-		return (mParty != null ? string.Format("{0} [{1}]", mParty.Name.Get(), mParty.Cost) : null);
+		if (mParty == null) return null;
+		// The party alert marks a party ready to summon.
+		return string.Format("{0}{1} [{2}]", BattleManager.IsPartyAlert() && IsCastable() ? "! " : string.Empty, mParty.Name.Get(), mParty.Cost);
 	}
 }
 

@@ -16,6 +16,9 @@ public class Play
 	public Play(params (string Key, object Value)[] iSave)
 	{
 		Host = new PlayerHost(mOut);
+		// Statics outlive a world; a new process starts with these.
+		Localize.SetLanguage(Localize.Language.ENGLISH);
+		DailyBonuses.SetLastBonusDate(DateTime.MinValue);
 		PlayerPrefs.FilePath = PrefsPath;
 		PlayerPrefs.DeleteAll();
 		foreach (var aPair in iSave) {

@@ -19,6 +19,8 @@ public class ELEZ_Menu : MonoBehaviour
 	private bool mIsDismiss;
 	private GameObject mResumeObject;
 	private ELEZ_Menu mParent;
+	// Parts the prefab lays out of view (inactive) until a tween brings them in.
+	private List<GameObject> mOutOfView = new List<GameObject>();
 
 	// Booted menus in boot order, the topmost last.
 	public static List<ELEZ_Menu> GetBootedMenus()
@@ -36,6 +38,7 @@ public class ELEZ_Menu : MonoBehaviour
 		mParent = null;
 		mIsDismiss = false;
 		gameObject.SetActiveRecursively(true);
+		foreach (GameObject aPart in mOutOfView) aPart.SetActiveRecursively(false);
 		mIsBoot = true;
 		sBootedMenus.Remove(this);
 		sBootedMenus.Add(this);
@@ -80,6 +83,7 @@ public class ELEZ_Menu : MonoBehaviour
 	{
 		mTweenFrames = new Dictionary<string, int>();
 		mTweenEnds = new Dictionary<string, int>();
+		foreach (Transform aPart in GetComponentsInChildren<Transform>(true)) if (!aPart.gameObject.active) mOutOfView.Add(aPart.gameObject);
 		if (string.IsNullOrEmpty(Tweens)) return;
 		foreach (string aTween in Tweens.Split(',')) {
 			string[] aPair = aTween.Split(':');
@@ -117,10 +121,12 @@ public class ELEZ_Menu : MonoBehaviour
 		mTweenEnds[iName] = Time.frameCount + aFrames;
 	}
 
-	// The target is what moves on screen; headless only the tween's time counts.
+	// The target child slides into view with a tween named "...In", out of it with any other; headless, in view is active.
 	protected void ExecuteTween(string iName, string iTarget)
 	{
 		ExecuteTween(iName);
+		Transform aTarget = transform.Find(iTarget);
+		if (aTarget != null) aTarget.gameObject.SetActiveRecursively(iName.EndsWith("In", StringComparison.Ordinal));
 	}
 
 	protected bool IsExecutingTween(string iName)

@@ -74,7 +74,7 @@ public class PlayerHost
 		case "quit": Application.Quit(); return false;
 		default: mOut.WriteLine("unknown command " + aCommand); break;
 		}
-		return true;
+		return !Application.isQuitRequested;
 	}
 
 	private static Type FindType(string iName)

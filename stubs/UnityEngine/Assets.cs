@@ -16,7 +16,7 @@ namespace UnityEngine
 	{
 		private bool mIsPlaying;
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
+		public float volume = 1f;
 		public bool loop { get; set; }
 		public bool isPlaying { get { return mIsPlaying; } }
 		public void Play() { mIsPlaying = clip != null; }
