@@ -46,19 +46,14 @@ namespace UnityEngine
 
 		public static void ExceptionClear() { }
 		public static IntPtr NewGlobalRef(IntPtr iObject) { return Ref(Deref(iObject)); }
-		public static void DeleteLocalRef(IntPtr iObject) { sHandles[(int)iObject] = null; }
 		public static IntPtr NewStringUTF(string iText) { return Ref(iText); }
 
 		public static IntPtr GetStaticFieldID(IntPtr iClass, string iName, string iSignature) { return Ref(((Type)Deref(iClass)).GetField(iName, ALL | BindingFlags.Static)); }
 		public static IntPtr GetStaticObjectField(IntPtr iClass, IntPtr iField) { return Ref(((FieldInfo)Deref(iField)).GetValue(null)); }
 		public static IntPtr GetMethodID(IntPtr iClass, string iName, string iSignature) { return FindMethod(iClass, iName, iSignature, BindingFlags.Instance); }
-		public static IntPtr GetStaticMethodID(IntPtr iClass, string iName, string iSignature) { return FindMethod(iClass, iName, iSignature, BindingFlags.Static); }
 
 		public static void CallVoidMethod(IntPtr iObject, IntPtr iMethod, jvalue[] iArgs) { Call(iObject, iMethod, iArgs); }
 		public static bool CallBooleanMethod(IntPtr iObject, IntPtr iMethod, jvalue[] iArgs) { return (bool)Call(iObject, iMethod, iArgs); }
-		public static int CallIntMethod(IntPtr iObject, IntPtr iMethod, jvalue[] iArgs) { return (int)Call(iObject, iMethod, iArgs); }
-		public static void CallStaticVoidMethod(IntPtr iClass, IntPtr iMethod, jvalue[] iArgs) { Call(IntPtr.Zero, iMethod, iArgs); }
-		public static bool CallStaticBooleanMethod(IntPtr iClass, IntPtr iMethod, jvalue[] iArgs) { return (bool)Call(IntPtr.Zero, iMethod, iArgs); }
 
 		// The method of that name taking as many parameters as the signature "(...)R" lists.
 		private static IntPtr FindMethod(IntPtr iClass, string iName, string iSignature, BindingFlags iFlags)

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public AnimationState this[string iName] { get { return mStates.Find(s => s.name == iName); } }
 		public bool isPlaying { get { return mStates.Any(s => s.enabled); } }
-		public bool IsPlaying(string iName) { AnimationState aState = this[iName]; return aState != null && aState.enabled; }
 
 		public bool Play() { return mStates.Count > 0 && Play(mStates[0].name); }
 		// As the engine: the others stop; a clip already playing goes on without rewinding.

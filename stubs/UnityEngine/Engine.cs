@@ -139,7 +139,6 @@ namespace UnityEngine
 			return aCoroutine;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour iOwner) { sCoroutines.RemoveAll(c => (object)c.mOwner == iOwner); }
 
 		private static void Step(Coroutine c)
 		{

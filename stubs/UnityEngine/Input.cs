@@ -18,14 +18,13 @@ namespace UnityEngine
 		private static readonly List<KeyCode> sQueuedKeys = new List<KeyCode>();
 		private static readonly HashSet<KeyCode> sKeysDown = new HashSet<KeyCode>();
 		private static readonly Queue<MouseEvent> sMouseEvents = new Queue<MouseEvent>();
-		private static bool sMouseHeld, sMouseDown, sMouseUp;
+		private static bool sMouseHeld, sMouseDown;
 
 		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetKeyDown(KeyCode iKey) { return sKeysDown.Contains(iKey); }
 		public static bool GetMouseButton(int iButton) { return iButton == 0 && sMouseHeld; }
 		public static bool GetMouseButtonDown(int iButton) { return iButton == 0 && sMouseDown; }
-		public static bool GetMouseButtonUp(int iButton) { return iButton == 0 && sMouseUp; }
 
 		public static void QueueKeyDown(KeyCode iKey) { sQueuedKeys.Add(iKey); }
 		// iDown: true presses button 0, false releases it, null only moves the pointer.
@@ -37,18 +36,18 @@ namespace UnityEngine
 			sKeysDown.Clear();
 			sKeysDown.UnionWith(sQueuedKeys);
 			sQueuedKeys.Clear();
-			sMouseDown = sMouseUp = false;
+			sMouseDown = false;
 			if (sMouseEvents.Count == 0) return;
 			MouseEvent aEvent = sMouseEvents.Dequeue();
 			mousePosition = new Vector3(aEvent.X, aEvent.Y, 0f);
 			if (aEvent.Down == true && !sMouseHeld) sMouseHeld = sMouseDown = true;
-			else if (aEvent.Down == false && sMouseHeld) { sMouseHeld = false; sMouseUp = true; }
+			else if (aEvent.Down == false) sMouseHeld = false;
 		}
 
 		public static void Reset()
 		{
 			sQueuedKeys.Clear(); sKeysDown.Clear(); sMouseEvents.Clear();
-			sMouseHeld = sMouseDown = sMouseUp = false;
+			sMouseHeld = sMouseDown = false;
 			mousePosition = Vector3.zero;
 		}
 	}

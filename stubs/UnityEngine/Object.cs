@@ -75,6 +75,5 @@ namespace UnityEngine
 		internal override void EngineAwake() { Engine.Call(this, "Awake"); }
 
 		public Coroutine StartCoroutine(IEnumerator iRoutine) { return Engine.StartCoroutine(this, iRoutine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
 		public static int GetInt(string iKey, int iDefault) { return Get(iKey, iDefault); }
 		public static float GetFloat(string iKey, float iDefault) { return Get(iKey, iDefault); }
 		public static string GetString(string iKey, string iDefault) { return Get(iKey, iDefault); }
-		public static bool HasKey(string iKey) { return sValues.ContainsKey(iKey); }
-		public static void DeleteKey(string iKey) { sValues.Remove(iKey); }
 		public static void DeleteAll() { sValues.Clear(); }
 
 		private static T Get<T>(string iKey, T iDefault)
