@@ -3,10 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class SaveTests : IDisposable
+public class SaveTests
 {
-	public void Dispose() => Localize.SetLanguage(Localize.Language.ENGLISH);
-
 	static bool In(Play p, string k, int v) => File.ReadAllText(p.PrefsPath).Contains($"key=\"{k}\">{v}<");
 
 	[Fact]
