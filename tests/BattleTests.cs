@@ -34,6 +34,7 @@ public class BattleTests
 		var p = Battle(Play.Finished(("STG_Index", 1), ("PS_000_ID", 1), ("SA_001_Level", 1), ("SS_000_ID", 1), ("GD_002_Level", 1)));
 		Assert.Matches("BGM BATTLE(.|\n)*UI_BattleStart.* \\[active", sLog);
 		int aCost = Cost.GetCost();
+		Assert.Contains("\"! Swordsman [10]\"", p.Screen());	// the party alert
 		p.Do("press Party_0", "press Party_0");
 		Assert.Equal((aCost - 10, 1, 1), (Cost.GetCost(), N(UnitClass.PARTY), N(UnitClass.GADGET)));
 		p.Do("press SpecialArt_0");
