@@ -18,7 +18,7 @@ public class Coin
 	public static void Add(int iCoin)
 	{
 		// Summed as long so a large add saturates at MAX instead of wrapping.
-		sCoin = (int)System.Math.Min(System.Math.Max((long)sCoin + iCoin, 0L), MAX);
+		Set((int)System.Math.Min((long)sCoin + iCoin, MAX));
 		if (iCoin > 0) sCount = (int)System.Math.Min((long)sCount + iCoin, int.MaxValue);
 	}
 }

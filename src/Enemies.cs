@@ -29,7 +29,6 @@ public class Enemies : EL_XMLImportSingleton<Enemies>
 public class Enemy : EL_IDMapValue<int>
 {
 	public				int				ID;
-	public				Localize.String	Name;
 	public				float			HP;
 	public				float			Power;
 	public				float			Speed;

@@ -11,7 +11,6 @@ public class LevelData<T_LEVEL> : EL_IDMapValue<int>
 	public				int				ID;
 	public				Localize.String	Name;
 	public				Localize.String	Description;
-	public				int				Rank;
 	public				T_LEVEL[]		Levels;
 
 	private				int				mLevel;
@@ -23,7 +22,6 @@ public class LevelData<T_LEVEL> : EL_IDMapValue<int>
 	public				int				GetLevel()				{ return mLevel; }
 	public				int				GetLevelMax()			{ return Levels.Length; }
 	public				void			SetLevel(int iLevel)	{ mLevel = Mathf.Clamp(iLevel, 0, GetLevelMax()); }
-	public				bool			IsLevelMax()			{ return mLevel >= GetLevelMax(); }
 	public				bool			IsNew()					{ return mIsNew; }
 	public				void			SetNew(bool iIsNew)		{ mIsNew = iIsNew; }
 	public				bool			IsUnlocked()			{ return mLevel > 0 || GameDebug.IsUnlockAll(); }

@@ -15,13 +15,13 @@ public class UI_Scroll : MonoBehaviour
 }
 
 /// <summary>
-/// A row of items, ViewWidth of it seen at once, dragged with the pointer while enabled. Items
+/// A row of items, VIEW_WIDTH of it seen at once, dragged with the pointer while enabled. Items
 /// become its children, so their buttons reach the menu above it.
 /// </summary>
 public class UI_ScrollList : UI_Scroll
 {
-	public float ItemWidth = 100f;
-	public float ViewWidth = 400f;
+	private const float ITEM_WIDTH = 100f;
+	private const float VIEW_WIDTH = 400f;
 
 	private List<UI_ScrollListItem> mItems = new List<UI_ScrollListItem>();
 	private bool mIsEnabled = true;
@@ -55,10 +55,10 @@ public class UI_ScrollList : UI_Scroll
 
 	public void SetScroll(Vector2 iScroll)
 	{
-		mScrollMax = new Vector2(Mathf.Max(mItems.Count * ItemWidth - ViewWidth, 0f), 0f);
+		mScrollMax = new Vector2(Mathf.Max(mItems.Count * ITEM_WIDTH - VIEW_WIDTH, 0f), 0f);
 		mScroll = new Vector2(Mathf.Clamp(iScroll.x, -mScrollMax.x, 0f), 0f);
 		for (int i = 0; i < mItems.Count; i++) {
-			mItems[i].transform.localPosition = new Vector3(mScroll.x + i * ItemWidth, 0f, 0f);
+			mItems[i].transform.localPosition = new Vector3(mScroll.x + i * ITEM_WIDTH, 0f, 0f);
 		}
 	}
 

@@ -95,7 +95,6 @@ public class UnitController : MonoBehaviour {
 		aParameters.Kind = iKind;
 		aParameters.Move = ( iSpeed > 0f ) ? MoveType.FRONT : MoveType.NONE;
 		aParameters.Action = ActionType.ATTACK;
-		aParameters.IsHPGauge = true;
 		aParameters.IsDeathDestroy = true;
 		aParameters.Size = UNIT_SIZE;
 		aParameters.HP = iHP;

@@ -37,8 +37,6 @@ public class ELEZ_Gauge : MonoBehaviour
 		Bar.localScale = aScale;
 	}
 
-	public float GetValue() { return mValue; }
-
 	public Vector3 GetEnd()
 	{
 		return Bar.localPosition + Vector3.right * (Length * mValue);

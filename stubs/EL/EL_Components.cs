@@ -17,12 +17,10 @@ public class EL_ObjectLinker : MonoBehaviour
 {
 	public UnityEngine.Object Object;
 
-	// An instance of Object (a GameObject or a component's object) as this one's child at local zero.
+	// An instance of Object (a component's object) as this one's child at local zero.
 	public Transform Create()
 	{
-		UnityEngine.Object aInstance = Instantiate(Object);
-		GameObject aGameObject = aInstance as GameObject;
-		Transform aTransform = aGameObject != null ? aGameObject.transform : ((Component)aInstance).transform;
+		Transform aTransform = ((Component)Instantiate(Object)).transform;
 		aTransform.parent = transform;
 		aTransform.localPosition = Vector3.zero;
 		aTransform.localRotation = Quaternion.identity;

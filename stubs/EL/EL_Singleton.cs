@@ -17,7 +17,7 @@ public class EL_Singleton<T> : MonoBehaviour where T : EL_Singleton<T>
 	// The first live instance registers and initializes; a later one removes itself while it lives.
 	protected virtual void Awake()
 	{
-		if (GetInstance() != null && sInstance != this) {
+		if (GetInstance() != null) {
 			Destroy(gameObject);
 			return;
 		}

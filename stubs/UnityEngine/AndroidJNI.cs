@@ -50,13 +50,13 @@ namespace UnityEngine
 
 		public static IntPtr GetStaticFieldID(IntPtr iClass, string iName, string iSignature) { return Ref(((Type)Deref(iClass)).GetField(iName, ALL | BindingFlags.Static)); }
 		public static IntPtr GetStaticObjectField(IntPtr iClass, IntPtr iField) { return Ref(((FieldInfo)Deref(iField)).GetValue(null)); }
-		public static IntPtr GetMethodID(IntPtr iClass, string iName, string iSignature) { return FindMethod(iClass, iName, iSignature, BindingFlags.Instance); }
+		public static IntPtr GetMethodID(IntPtr iClass, string iName, string iSignature) { return FindMethod(iClass, iName, iSignature); }
 
 		public static void CallVoidMethod(IntPtr iObject, IntPtr iMethod, jvalue[] iArgs) { Call(iObject, iMethod, iArgs); }
 		public static bool CallBooleanMethod(IntPtr iObject, IntPtr iMethod, jvalue[] iArgs) { return (bool)Call(iObject, iMethod, iArgs); }
 
 		// The method of that name taking as many parameters as the signature "(...)R" lists.
-		private static IntPtr FindMethod(IntPtr iClass, string iName, string iSignature, BindingFlags iFlags)
+		private static IntPtr FindMethod(IntPtr iClass, string iName, string iSignature)
 		{
 			int aCount = 0;
 			for (int i = 1; iSignature[i] != ')'; i++) {
@@ -64,7 +64,7 @@ namespace UnityEngine
 				if (iSignature[i] == 'L') i = iSignature.IndexOf(';', i);
 				aCount++;
 			}
-			foreach (MethodInfo aMethod in ((Type)Deref(iClass)).GetMethods(ALL | iFlags))
+			foreach (MethodInfo aMethod in ((Type)Deref(iClass)).GetMethods(ALL | BindingFlags.Instance))
 				if (aMethod.Name == iName && aMethod.GetParameters().Length == aCount) return Ref(aMethod);
 			return IntPtr.Zero;
 		}
@@ -81,7 +81,7 @@ namespace UnityEngine
 					TypeCode.Boolean => a.z, TypeCode.Byte => a.b, TypeCode.Char => a.c, TypeCode.Int16 => a.s, TypeCode.Int32 => a.i,
 					TypeCode.Int64 => a.j, TypeCode.Single => a.f, TypeCode.Double => a.d, _ => Deref(a.l) };
 			}
-			try { return aMethod.Invoke(aMethod.IsStatic ? null : Deref(iObject), aArgs); }
+			try { return aMethod.Invoke(Deref(iObject), aArgs); }
 			catch (TargetInvocationException e) { throw e.InnerException; }
 		}
 	}

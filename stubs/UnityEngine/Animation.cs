@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		public string name;
-		public float length, time, speed = 1f;
+		public float length, time;
 		public bool enabled;
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
@@ -42,7 +42,6 @@ namespace UnityEngine
 			aState.enabled = true;
 			return true;
 		}
-		public void Stop() { mStates.ForEach(Stop); }
 		private static void Stop(AnimationState iState) { iState.enabled = false; iState.time = 0f; }
 
 		// A clip stops at its length.
@@ -50,7 +49,7 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in mStates.Where(s => s.enabled))
 			{
-				s.time += iDeltaTime * s.speed;
+				s.time += iDeltaTime;
 				if (s.time >= s.length - 1e-4f) Stop(s);
 			}
 		}

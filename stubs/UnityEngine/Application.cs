@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		internal int mDoneFrame;
 		public bool isDone { get { return Time.frameCount >= mDoneFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public static class Application

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material { get; set; }
-		public bool enabled { get; set; } = true;
 	}
 
 	// A placeholder clip has no length: it plays until stopped.

@@ -35,7 +35,7 @@ namespace UnityEngine
 		}
 
 		public static void Frames(int iCount) { for (int i = 0; i < iCount; i++) Frame(); }
-		public static void Frame()
+		private static void Frame()
 		{
 			Input.BeginFrame();
 			Time.Advance();
@@ -139,7 +139,6 @@ namespace UnityEngine
 			return aCoroutine;
 		}
 
-
 		private static void Step(Coroutine c)
 		{
 			c.mStep = Time.frameCount;
@@ -157,7 +156,6 @@ namespace UnityEngine
 				return;
 			}
 			object aYield = c.mRoutine.Current;
-			if (aYield is IEnumerator aNested) aYield = StartCoroutine(c.mOwner, aNested);
 			if (aYield is Coroutine aChild && !aChild.mDone) { c.mWait = aChild; aChild.mWaiter = c; }
 			else if (aYield is AsyncOperation) c.mWait = aYield;
 		}
@@ -192,14 +190,8 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate: deep clone of the hierarchy; references into it point at the clones.
-		internal static Object Clone(Object iOriginal, Vector3? iPosition, Quaternion iRotation)
+		internal static Object Clone(Object iOriginal)
 		{
-			if (!(iOriginal is GameObject) && !(iOriginal is Component))
-			{
-				Object aCopy = iOriginal.ShallowCopy();
-				aCopy.name = iOriginal.name + "(Clone)";
-				return aCopy;
-			}
 			GameObject aSource = iOriginal as GameObject ?? ((Component)iOriginal).gameObject;
 			Dictionary<object, object> aMap = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject aClone = CloneTree(aSource, aMap);
@@ -212,8 +204,8 @@ namespace UnityEngine
 				((Component)aPair.Value).OnCloned();
 			}
 			aClone.name = aSource.name + "(Clone)";
-			aClone.transform.localPosition = iPosition ?? aSource.transform.position;
-			aClone.transform.localRotation = iPosition.HasValue ? iRotation : aSource.transform.rotation;
+			aClone.transform.localPosition = aSource.transform.position;
+			aClone.transform.localRotation = aSource.transform.rotation;
 			Join(aClone);
 			return (Object)aMap[iOriginal];
 		}

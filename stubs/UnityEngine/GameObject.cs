@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public bool active = true;
-		public bool activeSelf { get { return active; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string iName) : this(iName, true) { }
@@ -28,7 +27,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return mTransform; } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public static GameObject FindWithTag(string iTag) { return Engine.FindAll(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(o => o.tag == iTag); }
 		public void SetActiveRecursively(bool iActive)
@@ -59,7 +57,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component GetComponentInChildren(Type iType) { return InChildren(iType, false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool iIncludeInactive = false) { return InChildren(typeof(T), iIncludeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive = false) { return InChildren(iType, iIncludeInactive).ToArray(); }
 
 		private IEnumerable<Component> InChildren(Type iType, bool iIncludeInactive)
 		{
@@ -75,6 +72,5 @@ namespace UnityEngine
 		{
 			Engine.Send(GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray(), iName, iValue, iOptions);
 		}
-		public void BroadcastMessage(string iName, SendMessageOptions iOptions) { BroadcastMessage(iName, null, iOptions); }
 	}
 }

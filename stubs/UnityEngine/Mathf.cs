@@ -25,8 +25,6 @@ namespace UnityEngine
 	{
 		private static System.Random sRandom = new System.Random();
 
-		public static float value { get { return (float)sRandom.NextDouble(); } }
 		public static int Range(int min, int max) { return max > min ? sRandom.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + (max - min) * value; }
 	}
 }

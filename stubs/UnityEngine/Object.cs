@@ -24,10 +24,8 @@ namespace UnityEngine
 		public override bool Equals(object o) { return (o == null || o is Object) && this == (Object)o; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-		public static Object Instantiate(Object iOriginal) { return Engine.Clone(iOriginal, null, Quaternion.identity); }
-		public static Object Instantiate(Object iOriginal, Vector3 iPosition, Quaternion iRotation) { return Engine.Clone(iOriginal, iPosition, iRotation); }
+		public static Object Instantiate(Object iOriginal) { return Engine.Clone(iOriginal); }
 		public static void Destroy(Object iObject) { Engine.Destroy(iObject); }
 		public static Object[] FindObjectsOfType(Type iType) { return Engine.FindAll(iType); }
 		public static Object FindObjectOfType(Type iType) { return Engine.FindAll(iType).FirstOrDefault(); }
@@ -41,22 +39,16 @@ namespace UnityEngine
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject.transform; } }
 		public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 		public Animation animation { get { return mGameObject.animation; } }
-		public Renderer renderer { get { return mGameObject.renderer; } }
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public Component GetComponent(Type iType) { return mGameObject.GetComponent(iType); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type iType) { return mGameObject.GetComponentInChildren(iType); }
 		public T[] GetComponentsInChildren<T>(bool iIncludeInactive = false) { return mGameObject.GetComponentsInChildren<T>(iIncludeInactive); }
-		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive = false) { return mGameObject.GetComponentsInChildren(iType, iIncludeInactive); }
 
 		public void SendMessage(string iName, object iValue = null, SendMessageOptions iOptions = SendMessageOptions.RequireReceiver) { mGameObject.SendMessage(iName, iValue, iOptions); }
 		public void SendMessage(string iName, SendMessageOptions iOptions) { mGameObject.SendMessage(iName, null, iOptions); }
-		public void BroadcastMessage(string iName, object iValue = null, SendMessageOptions iOptions = SendMessageOptions.RequireReceiver) { mGameObject.BroadcastMessage(iName, iValue, iOptions); }
-		public void BroadcastMessage(string iName, SendMessageOptions iOptions) { mGameObject.BroadcastMessage(iName, null, iOptions); }
 
 		// Engine side of Awake (MonoBehaviour: the message; Animation: play on awake).
 		internal virtual void EngineAwake() { }

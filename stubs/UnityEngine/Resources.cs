@@ -26,7 +26,6 @@ namespace UnityEngine
 			sCache.Clear();
 		}
 
-		public static Object Load(string iPath) { return Load(iPath, typeof(Object)); }
 		public static Object Load(string iPath, Type iType)
 		{
 			string aFile = Path.Combine(Engine.ResourcesFolder, iPath);

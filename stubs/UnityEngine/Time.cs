@@ -5,22 +5,18 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
 		{
 			frameCount++;
 			deltaTime = timeScale / 30f;
-			time += deltaTime;
-			realtimeSinceStartup += 1f / 30f;
 		}
 
 		internal static void Reset()
 		{
 			timeScale = 1f;
-			deltaTime = time = realtimeSinceStartup = 0f;
+			deltaTime = 0f;
 			frameCount = 0;
 		}
 	}

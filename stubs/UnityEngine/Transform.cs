@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		// Setting the parent keeps the world pose, as the engine does.
 		public Transform parent { get { return mParent; } set { SetParent(value, true); } }
-		public Transform root { get { return mParent == null ? this : mParent.root; } }
 		public int childCount { get { return mChildren.Count; } }
 		public Transform GetChild(int iIndex) { return mChildren[iIndex]; }
 		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
@@ -60,7 +59,6 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(localRotation) * (aPoint - localPosition), localScale);
 		}
 
-		public void LookAt(Transform iTarget) { LookAt(iTarget.position); }
 		public void LookAt(Vector3 iTarget)
 		{
 			Vector3 aDirection = iTarget - position;
