@@ -5,8 +5,8 @@ using UnityEngine;
 /// Binds over JNI to a static activity instance and its game-service methods.
 /// </summary>
 public class AchievementManager : EL_Singleton<AchievementManager> {
-	private const string ACTIVITY_PACKAGE = "com/summer/time/studio/OkinawasSummoner";
-	private const string ACTIVITY_CLASS_NAME = "MainActivity";
+	public const string ACTIVITY_PACKAGE = "com/summer/time/studio/OkinawasSummoner";
+	public const string ACTIVITY_CLASS_NAME = "MainActivity";
 
 	/// <summary>
 	/// Calls to no-argument methods pass this single-slot array, which stays all-default.

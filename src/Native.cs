@@ -5,7 +5,8 @@ using UnityEngine;
 /// Full-screen ads, the banner ad and the store review, over JNI to the activity as AchievementManager does.
 /// </summary>
 public class Native : EL_Singleton<Native> {
-	private const string ACTIVITY_CLASS = "com/summer/time/studio/OkinawasSummoner/MainActivity";
+	// The activity that AchievementManager binds to.
+	private const string ACTIVITY_CLASS = AchievementManager.ACTIVITY_PACKAGE + "/" + AchievementManager.ACTIVITY_CLASS_NAME;
 
 	private static readonly jvalue[] NO_PARAMS = new jvalue[1];
 
