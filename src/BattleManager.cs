@@ -131,7 +131,7 @@ public class BattleManager : MonoBehaviour {
 	public static void Settled( bool iIsVictory ) {
 		if( iIsVictory )
 		{
-			if( Stages.IsComplete() ) Stages.SetAllStageClear( true );
+			if( Stages.GetCurrentIndex() >= Stages.GetStageCount() - 1 ) Stages.SetAllStageClear( true );
 			// Stage ID 999 counts as the special stage.
 			if( Stages.GetCurrentStage().GetID() == 999 ) Stages.SetSpecialStageClear( true );
 		}

@@ -16,7 +16,7 @@ public class Game
 	public static bool IsSpecialMode()					{ return false; }
 
 	public static bool IsReleaseAd()					{ return sIsReleaseAd; }
-	public static void SetReleaseAd(bool iIsReleaseAd)	{ sIsReleaseAd = iIsReleaseAd; }
+	internal static void SetReleaseAd(bool iIsReleaseAd)	{ sIsReleaseAd = iIsReleaseAd; }
 
-	public static void SetHideAd(bool iIsHide)			{ Native.SetHideAd(iIsHide); }
+	public static void SetHideAd(bool iIsHide)			{ Native.SetHideAd(iIsHide || IsReleaseAd()); }
 }

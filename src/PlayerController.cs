@@ -20,6 +20,7 @@ public class PlayerController : UnitController {
 	private float mSpeedRate;
 	private float mHealSeconds;
 	private float mHealSpeed;			// HP per second while healing
+	private AttackerChild mAttackerChild;	// the ranged attack's hitbox, ahead at the short reach
 
 	public void Setup() {
 		PlayerStatus aStatusHP = PlayerStatuses.GetStatus( PlayerStatus.ID_PLAYER_HP );
@@ -36,6 +37,9 @@ public class PlayerController : UnitController {
 		// Stands on the gate with no size of its own, so a blow that reaches it reaches the gate too.
 		aParameters.Size = 0f;
 		Setup( aParameters );
+		mAttackerChild = GetComponentInChildren<AttackerChild>();
+		mAttackerChild.transform.localPosition = aParameters.Front * SHORT_REACH;
+		mAttackerChild.Setup( GetComponent<AttackerController>() );
 		ChangeState( UnitState.IDLE );
 	}
 
@@ -84,7 +88,7 @@ public class PlayerController : UnitController {
 		if( mWaitSeconds <= 0f && ! GameDebug.IsPlayerNoAttack() )
 		{
 			if( aIsShort ) Attack( UnitState.ACTION_000, new UnitAttack( mPowerShort * mAttackRate, SHORT_REACH ), GetParameters().Interval );
-			else Attack( UnitState.ACTION_001, new UnitAttack( mPowerLong * mAttackRate, LONG_REACH ), GetParameters().Interval );
+			else Attack( UnitState.ACTION_001, new UnitAttack( mPowerLong * mAttackRate, LONG_REACH - SHORT_REACH ), GetParameters().Interval, mAttackerChild );
 		}
 		return true;
 	}

@@ -107,14 +107,17 @@ public class UnitController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Opens one hit window of iAttack now and waits iInterval seconds before the next.
+	/// Opens one hit window of iAttack now, on iAttacker (by default the unit's own), and waits
+	/// iInterval seconds before the next.
 	/// </summary>
-	protected void Attack( UnitState iState, IAttack iAttack, float iInterval ) {
+	protected void Attack( UnitState iState, IAttack iAttack, float iInterval, AttackerController iAttacker = null ) {
+		AttackerController aAttacker = ( iAttacker != null ) ? iAttacker : mAttacker;
 		ChangeState( iState );
 		mAttacker.ClearAttacks();
 		mAttacker.ClearAlreadyHits();
-		float aSeconds = mAttacker.GetSeconds();
-		mAttacker.RegisterAttack( aSeconds, aSeconds + HIT_SECONDS, iAttack );
+		aAttacker.ClearAttacks();
+		float aSeconds = aAttacker.GetSeconds();
+		aAttacker.RegisterAttack( aSeconds, aSeconds + HIT_SECONDS, iAttack );
 		mWaitSeconds = iInterval;
 	}
 

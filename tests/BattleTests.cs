@@ -85,6 +85,14 @@ public class BattleTests
 	{
 		var p = Battle(Play.Finished());
 		var g = BattleManager.GetEnemyGate();
+		// The ranged shot opens on the player's child hitbox, at the short reach: the far enemy is hit once.
+		var aPlayer = BattleManager.GetPlayer();
+		var aChild = aPlayer.GetComponentInChildren<AttackerChild>();
+		var aFar = g.Generate(1, 0, 1);
+		aFar.GetParameters().Move = MoveType.NONE;
+		aFar.transform.position = aPlayer.transform.position + Vector3.right * 12;
+		p.Do("frames 10");
+		Assert.Equal((aPlayer, aPlayer.transform.position.x + 3, UnitState.ACTION_001, 14f), (aChild.GetUnit(), aChild.GetPosition(), aPlayer.GetState(), aFar.GetHP()));
 		var e = g.Generate(1, 0, 1);
 		e.GetParameters().Move = MoveType.NONE; e.transform.position = Vector3.zero;
 		var a = Attacker(); a.transform.position = Vector3.left * 3;

@@ -76,6 +76,7 @@ public class ResultTests
 	[InlineData(10, true, "Yes")]
 	[InlineData(10, true, "No")]
 	[InlineData(11, false, null)]
+	[InlineData(11, true, null)]
 	public void ReviewAfterTheEleventhStage(int iIndex, bool iWin, string iAnswer)
 	{
 		var aPlay = Battle(("STG_Index", iIndex));
@@ -83,6 +84,7 @@ public class ResultTests
 		Assert.Equal(iAnswer != null, aOut.Contains("Would you write a review?"));
 		if (iAnswer != null) aOut += aPlay.Do("press " + iAnswer, "wait 1", "press Next");
 		Assert.Equal(iAnswer == "Yes", aOut.Contains("store review asked"));
+		Assert.Equal(iIndex == 11 && iWin, P("STG_IsAllClear") == 1);	// the first win of the last stage
 		Assert.Contains("Menu_Main", Until(aPlay, "Menu_Main"));
 	}
 
@@ -97,6 +99,8 @@ public class ResultTests
 		Assert.Contains("False", aOut);
 		Assert.Contains("banner ad hidden", aOut);
 		aPlay = Battle(("IsReleaseAd", 1));
-		Assert.DoesNotContain("full-screen ad", aPlay.Do("press Pause", "wait 1", "press Exit", "wait 1", "press Yes", "wait 4"));
+		aOut = aPlay.Do("press Pause", "wait 1", "press Exit", "wait 1", "press Yes", "wait 4", "press Next", "wait 3");
+		Assert.DoesNotContain("full-screen ad", aOut);
+		Assert.Matches("banner ad hidden(?!(.|\n)*banner ad shown)", aOut);
 	}
 }

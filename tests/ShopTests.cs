@@ -46,7 +46,8 @@ public class ShopTests
 		Assert.Matches("(?s)Menu_BuyItem.*\"Speed tonic\".*\"-\"\\s+\"1\".*\"Total\"\\s+\"200\"", s);
 		s = p.Do("press Increment", "press Increment", "press Buy", "wait 1", "screen");
 		Assert.Matches("(?s)Not enough coins.*\"-\"\\s+\"3\".*\"Total\"\\s+\"600\"", s);
-		s = p.Do("press OK", "wait 1", "press Power tonic", "press Buy", "wait 1", "press Increment", "press Increment", "press Increment", "screen");
+		Assert.StartsWith("Menu_BuyItem [enabled]", p.Do("press OK", "wait 1", "screen").Trim());
+		s = p.Do("press Close", "wait 1", "press Power tonic", "press Buy", "wait 1", "press Increment", "press Increment", "press Increment", "screen");
 		Assert.Matches("(?s)\"-\"\\s+\"3\".*\"Total\"\\s+\"450\"", s);
 		Assert.Contains("Buy Power tonic for 450 coins?", p.Do("press Buy", "wait 1", "screen"));
 		Assert.Matches("(?s)^Menu_Main \\[enabled\\]\\s+\"50\".*\"x99\"", p.Do("press Yes", "wait 1", "screen").Trim());

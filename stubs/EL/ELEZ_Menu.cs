@@ -163,7 +163,7 @@ public class ELEZ_Dialog : ELEZ_Menu
 			base.OnButtonPressed(iButton);
 			return;
 		}
-		mResult = iButton.name == "No" ? 0 : 1;
+		mResult = iButton.name == "Yes" ? 1 : 0;
 		Terminate();
 		CallbackMessage("OnDialogFinish", this);
 	}

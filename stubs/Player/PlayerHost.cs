@@ -175,8 +175,8 @@ public class PlayerHost
 			mOut.WriteLine("no method " + iArgs[0]);
 			return;
 		}
-		object[] aValues = aMethod.GetParameters().Select((p, i) => Parse(iArgs[i + 1], p.ParameterType)).ToArray();
 		Invoke(() => {
+			object[] aValues = aMethod.GetParameters().Select((p, i) => Parse(iArgs[i + 1], p.ParameterType)).ToArray();
 			object aResult = aMethod.Invoke(null, aValues);
 			if (aMethod.ReturnType != typeof(void)) mOut.WriteLine(Format(aResult));
 		});

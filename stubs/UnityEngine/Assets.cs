@@ -7,7 +7,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public Material material { get; set; }
+		public Material material;
 	}
 
 	// A placeholder clip has no length: it plays until stopped.
