@@ -19,6 +19,8 @@ public class Coin
 	{
 		// Summed as long so a large add saturates at MAX instead of wrapping.
 		Set((int)System.Math.Min((long)sCoin + iCoin, MAX));
-		if (iCoin > 0) sCount = (int)System.Math.Min((long)sCount + iCoin, int.MaxValue);
+		if (iCoin > 0) {
+			sCount = (int)System.Math.Min((long)sCount + iCoin, int.MaxValue);
+		}
 	}
 }

@@ -4,7 +4,6 @@ using System;
 [Serializable]
 public class DailyBonus
 {
-	public				int				ID;
 	public				int				Coin;
 }
 
@@ -34,7 +33,10 @@ public class DailyBonuses : EL_XMLImportSingleton<DailyBonuses>
 	public static void BootDailyBonusMenu(GameObject iResumeObject)
 	{
 		DateTime aToday = DateTime.Now.Date;
-		if (aToday <= sLastBonusDate.Date) return;
+		if (aToday <= sLastBonusDate.Date)
+		{
+			return;
+		}
 
 		// A missed day (or no bonus yet) starts the run again from the first day.
 		if (sLastBonusDate.Date.AddDays(1) != aToday)

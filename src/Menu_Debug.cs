@@ -28,7 +28,10 @@ public class Menu_Debug : ELEZ_Menu
 	{
 		foreach( ELEZ_ButtonAction aButton in GetComponentsInChildren<ELEZ_ButtonAction>() )
 		{
-			if( System.Array.IndexOf( FLAGS, aButton.name ) < 0 ) continue;
+			if( System.Array.IndexOf( FLAGS, aButton.name ) < 0 )
+			{
+				continue;
+			}
 			aButton.GetComponent<SpriteText>().Text = aButton.name + ( IsFlag( aButton.name ) ? " : ON" : " : OFF" );
 		}
 	}

@@ -2,19 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A scroll position along x: 0 shows the start, -GetScrollMax().x the end.
-/// </summary>
-public class UI_Scroll : MonoBehaviour
-{
-	protected Vector2 mScroll;
-	protected Vector2 mScrollMax;
-
-	public Vector2 GetScroll()		{ return mScroll; }
-	public Vector2 GetScrollMin()	{ return Vector2.zero; }
-	public Vector2 GetScrollMax()	{ return mScrollMax; }
-}
-
-/// <summary>
 /// A row of items, VIEW_WIDTH of it seen at once, dragged with the pointer while enabled. Items
 /// become its children, so their buttons reach the menu above it.
 /// </summary>
@@ -75,8 +62,4 @@ public class UI_ScrollList : UI_Scroll
 		mDragX = aX;
 		mIsDrag = true;
 	}
-}
-
-public class UI_ScrollListItem : MonoBehaviour
-{
 }

@@ -9,7 +9,7 @@ public class UnitController : MonoBehaviour {
 	protected const float ATTACK_INTERVAL = 1.5f;
 	private const float HIT_SECONDS = 0.1f;		// how long a swing's hit window stays open
 
-	private static readonly string[] sClipNames = { null, "Idle", "Move", "Action_000", "Action_001", "Action_002", "Damage", "Death" };
+	private static readonly string[] CLIP_NAMES = { null, "Idle", "Move", "Action_000", "Action_001", "Action_002", "Damage", "Death" };
 
 	private UnitParameters mParameters;
 	private AttackerController mAttacker;
@@ -60,7 +60,7 @@ public class UnitController : MonoBehaviour {
 		if( mState == iState ) return;
 		mState = iState;
 		Animation aAnimation = GetAnimation();
-		if( aAnimation != null ) aAnimation.Play( sClipNames[ (int)iState ] );
+		if( aAnimation != null ) aAnimation.Play( CLIP_NAMES[ (int)iState ] );
 	}
 
 	public Animation GetAnimation() {

@@ -29,10 +29,10 @@ public static class UnitManager {
 		Prune();
 		foreach( UnitController aUnit in sUnits.ToArray() )
 		{
-			if( ! IsTarget( aUnit, iAttacker.GetKind(), iAttacker.GetPosition(), iAttacker.GetDirection(), iAttack.Reach ) ) continue;
+			if( ! IsTarget( aUnit, iAttacker.GetKind(), iAttacker.GetPosition(), iAttacker.GetDirection(), iAttack.GetReach() ) ) continue;
 			if( iAttacker.IsAlreadyHit( aUnit ) ) continue;
 
-			aUnit.Damage( iAttack.Damage, iAttack.KnockBack, iAttack.StanSeconds, iAttack.IsBlow );
+			aUnit.Damage( iAttack.GetDamage(), iAttack.GetKnockBack(), iAttack.GetStanSeconds(), iAttack.IsBlow() );
 			iAttacker.CallbackHit( aUnit );
 		}
 	}

@@ -1,17 +1,41 @@
 using UnityEngine;
 
-public enum UnitClass { PLAYER, PARTY, ENEMY, GADGET, OTHER }
+public enum UnitClass {
+	PLAYER,
+	PARTY,
+	ENEMY,
+	GADGET,
+	OTHER,
+}
 
-public enum UnitKind { PARTY, ENEMY }
+public enum UnitKind {
+	PARTY,
+	ENEMY,
+}
 
-public enum MoveType { NONE, FRONT }
+public enum MoveType {
+	NONE,
+	FRONT,
+}
 
-public enum ActionType { NONE, ATTACK }
+public enum ActionType {
+	NONE,
+	ATTACK,
+}
 
 /// <summary>
 /// NONE until the first ChangeState; the order matches UnitController's clip names.
 /// </summary>
-public enum UnitState { NONE, IDLE, MOVE, ACTION_000, ACTION_001, ACTION_002, DAMAGE, DEATH }
+public enum UnitState {
+	NONE,
+	IDLE,
+	MOVE,
+	ACTION_000,
+	ACTION_001,
+	ACTION_002,
+	DAMAGE,
+	DEATH,
+}
 
 /// <summary>
 /// A unit's set-up values. Class, Kind, Move, Action, IsInvincible, IsDeathDestroy, Size, HP,
@@ -43,11 +67,11 @@ public class UnitParameters {
 }
 
 public interface IAttack {
-	float Damage { get; }
-	float KnockBack { get; }
-	float StanSeconds { get; }
-	bool IsBlow { get; }
-	float Reach { get; }
+	float GetDamage();
+	float GetKnockBack();
+	float GetStanSeconds();
+	bool IsBlow();
+	float GetReach();
 }
 
 public interface IAttacker {
@@ -59,20 +83,26 @@ public interface IAttacker {
 }
 
 public class UnitAttack : IAttack {
-	public float Damage { get; }
-	public float KnockBack { get; }
-	public float StanSeconds { get; }
-	public bool IsBlow { get; }
-	public float Reach { get; }
+	private float mDamage;
+	private float mKnockBack;
+	private float mStanSeconds;
+	private bool mIsBlow;
+	private float mReach;
 
 	public UnitAttack( float iDamage, float iReach ) : this( iDamage, 0f, 0f, false, iReach ) {
 	}
 
 	public UnitAttack( float iDamage, float iKnockBack, float iStanSeconds, bool iIsBlow, float iReach ) {
-		Damage = iDamage;
-		KnockBack = iKnockBack;
-		StanSeconds = iStanSeconds;
-		IsBlow = iIsBlow;
-		Reach = iReach;
+		mDamage = iDamage;
+		mKnockBack = iKnockBack;
+		mStanSeconds = iStanSeconds;
+		mIsBlow = iIsBlow;
+		mReach = iReach;
 	}
+
+	public float GetDamage()		{ return mDamage; }
+	public float GetKnockBack()		{ return mKnockBack; }
+	public float GetStanSeconds()	{ return mStanSeconds; }
+	public bool IsBlow()			{ return mIsBlow; }
+	public float GetReach()			{ return mReach; }
 }

@@ -11,8 +11,8 @@ public class PurchaseTests
 		return aPlay;
 	}
 
-	static (string, object)[] Result(int iN, string iID, string iState) =>
-		[($"Products_Purchase_{iN:000}_ID", iID), ($"Products_Purchase_{iN:000}_State", iState)];
+	static (string, object)[] Result(int iIndex, string iID, string iState) =>
+		[($"Products_Purchase_{iIndex:000}_ID", iID), ($"Products_Purchase_{iIndex:000}_State", iState)];
 
 	[Fact]
 	public void BuyAsksRequestsAndShowsTheUnpaidAnswer()
@@ -74,7 +74,7 @@ public class PurchaseTests
 		string aOut = aPlay.Do("wait 1", "screen");
 		Assert.Contains("Menu_Battle", aOut);
 		Assert.DoesNotContain("Dialog_", aOut);
-		Assert.Equal("release_ad", PlayerPrefs.GetString("Products_Purchase_000_ID"));
+		Assert.Equal("release_ad", PlayerPrefs.GetString("Products_Purchase_000_ID", ""));
 		aPlay.Host.Boot(aPlay.PrefsPath);
 		Assert.Contains("\"You bought No ads.\"", aPlay.Do("wait 5", "screen"));
 		Assert.True(Game.IsReleaseAd());

@@ -29,9 +29,9 @@ public class ResultTests
 
 	static int Drops(string iScreen) => Regex.Matches(iScreen.Split("Menu_Battle")[0], "Potion|tonic").Count;
 
-	static int P(string iKey) => PlayerPrefs.GetInt(iKey);
+	static int SavedInt(string iKey) => PlayerPrefs.GetInt(iKey, 0);
 
-	static int Owned() => P("IT_001_Count") + P("IT_002_Count") + P("IT_003_Count") + P("IT_004_Count");
+	static int Owned() => SavedInt("IT_001_Count") + SavedInt("IT_002_Count") + SavedInt("IT_003_Count") + SavedInt("IT_004_Count");
 
 	[Fact]
 	public void VictoryOpensTheBoxesPaysAndUnlocks()
@@ -48,7 +48,7 @@ public class ResultTests
 		string aShop = aPlay.Do("press Next", "wait 4", "press Tab_Party", "wait 1", "screen");
 		Assert.Contains("Next: Stage 2", aShop);
 		Assert.Contains("\"> NEW\"", aShop);
-		Assert.Equal((aTotal, Drops(aOpen), 1, 1, 1), (P("Coin_Count"), Owned(), P("STG_Index"), P("PT_001_Level"), P("PT_001_IsNew")));
+		Assert.Equal((aTotal, Drops(aOpen), 1, 1, 1), (SavedInt("Coin_Count"), Owned(), SavedInt("STG_Index"), SavedInt("PT_001_Level"), SavedInt("PT_001_IsNew")));
 	}
 
 	[Fact]
@@ -61,7 +61,7 @@ public class ResultTests
 		int aTotal = Coin(aResult, 35);
 		Assert.Equal(0, Drops(aResult.Substring(aResult.LastIndexOf("Menu_Result"))));
 		Assert.Contains("Next: Stage 6", aPlay.Do("press Next", "wait 4", "screen"));
-		Assert.Equal((aTotal, 0, 0, 0), (P("Coin_Count"), Owned(), P("PT_003_Level"), P("PT_001_IsNew")));
+		Assert.Equal((aTotal, 0, 0, 0), (SavedInt("Coin_Count"), Owned(), SavedInt("PT_003_Level"), SavedInt("PT_001_IsNew")));
 	}
 
 	[Fact]
@@ -69,7 +69,7 @@ public class ResultTests
 	{
 		var aPlay = Battle(("PT_001_Level", 3));
 		aPlay.Do("call BattleManager.Settled true", "wait 5");
-		Assert.Equal((3, 0), (P("PT_001_Level"), P("PT_001_IsNew")));
+		Assert.Equal((3, 0), (SavedInt("PT_001_Level"), SavedInt("PT_001_IsNew")));
 	}
 
 	[Theory]
@@ -84,7 +84,7 @@ public class ResultTests
 		Assert.Equal(iAnswer != null, aOut.Contains("Would you write a review?"));
 		if (iAnswer != null) aOut += aPlay.Do("press " + iAnswer, "wait 1", "press Next");
 		Assert.Equal(iAnswer == "Yes", aOut.Contains("store review asked"));
-		Assert.Equal(iIndex == 11 && iWin, P("STG_IsAllClear") == 1);	// the first win of the last stage
+		Assert.Equal(iIndex == 11 && iWin, SavedInt("STG_IsAllClear") == 1);	// the first win of the last stage
 		Assert.Contains("Menu_Main", Until(aPlay, "Menu_Main"));
 	}
 

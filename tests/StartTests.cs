@@ -16,7 +16,7 @@ public class StartTests
 		Assert.Contains("\"Next: Stage 1\"", aShop);
 		Assert.Contains("\"Melee attack\"", aShop);
 		aPlay.Do("quit");
-		Assert.Equal(0, PlayerPrefs.GetInt("Coin_Count"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Coin_Count", 0));
 
 		string aSave = File.ReadAllText(aPlay.PrefsPath).Replace("key=\"Coin_Count\">0<", "key=\"Coin_Count\">1234<");
 		File.WriteAllText(aPlay.PrefsPath, aSave);

@@ -9,6 +9,4 @@ public class SpriteText : MonoBehaviour
 
 	public void Hide(bool iIsHide) { mIsHidden = iIsHide; }
 	public bool IsHidden() { return mIsHidden; }
-
-	public override string ToString() { return Text; }
 }

@@ -10,15 +10,13 @@ namespace UnityEngine
 		public Material material;
 	}
 
-	// A placeholder clip has no length: it plays until stopped.
+	// Headless: nothing is heard, so playing and stopping change nothing.
 	public sealed class AudioSource : Behaviour
 	{
-		private bool mIsPlaying;
 		public AudioClip clip { get; set; }
 		public float volume = 1f;
 		public bool loop { get; set; }
-		public bool isPlaying { get { return mIsPlaying; } }
-		public void Play() { mIsPlaying = clip != null; }
-		public void Stop() { mIsPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 }

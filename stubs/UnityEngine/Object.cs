@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,12 +22,10 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return (o == null || o is Object) && this == (Object)o; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object iOriginal) { return Engine.Clone(iOriginal); }
 		public static void Destroy(Object iObject) { Engine.Destroy(iObject); }
 		public static Object[] FindObjectsOfType(Type iType) { return Engine.FindAll(iType); }
-		public static Object FindObjectOfType(Type iType) { return Engine.FindAll(iType).FirstOrDefault(); }
 	}
 
 	public class Component : Object
@@ -47,7 +44,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool iIncludeInactive = false) { return mGameObject.GetComponentsInChildren<T>(iIncludeInactive); }
 
-		public void SendMessage(string iName, object iValue = null, SendMessageOptions iOptions = SendMessageOptions.RequireReceiver) { mGameObject.SendMessage(iName, iValue, iOptions); }
 		public void SendMessage(string iName, SendMessageOptions iOptions) { mGameObject.SendMessage(iName, null, iOptions); }
 
 		// Engine side of Awake (MonoBehaviour: the message; Animation: play on awake).

@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static void SetInt(string iKey, int iValue) { sValues[iKey] = iValue; }
 		public static void SetFloat(string iKey, float iValue) { sValues[iKey] = iValue; }
 		public static void SetString(string iKey, string iValue) { sValues[iKey] = iValue; }
-		public static int GetInt(string iKey) { return GetInt(iKey, 0); }
-		public static string GetString(string iKey) { return GetString(iKey, ""); }
 		// As the engine: a key holding another type gives the default.
 		public static int GetInt(string iKey, int iDefault) { return Get(iKey, iDefault); }
 		public static float GetFloat(string iKey, float iDefault) { return Get(iKey, iDefault); }

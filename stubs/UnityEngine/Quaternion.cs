@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Quaternion (Euler angles in degrees, applied Z, then X, then Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -78,6 +77,5 @@ namespace UnityEngine
 			Vector3 aAxis = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(aAxis, v) * 2f;
 			return v + t * q.w + Vector3.Cross(aAxis, t);
 		}
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

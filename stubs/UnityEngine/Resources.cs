@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Resources, TextAsset and the loader of the XML prefabs in Resources/.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -120,14 +119,11 @@ namespace UnityEngine
 			if (iType == typeof(string)) return iText;
 			if (iType.IsEnum) return Enum.Parse(iType, iText.Trim());
 			if (iType.IsPrimitive) return Convert.ChangeType(iText.Trim(), iType, aCulture);
-			if (iType.IsArray || (iType.IsGenericType && iType.GetGenericTypeDefinition() == typeof(List<>)))
+			if (iType.IsArray)
 			{
-				Type aElement = iType.IsArray ? iType.GetElementType() : iType.GetGenericArguments()[0];
-				IList aList = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(aElement));
-				if (iText.Trim() != "") foreach (string aItem in iText.Split(',')) aList.Add(Parse(aItem.Trim(), aElement, iRoot));
-				if (!iType.IsArray) return aList;
-				Array aArray = Array.CreateInstance(aElement, aList.Count);
-				aList.CopyTo(aArray, 0);
+				string[] aItems = iText.Trim() == "" ? new string[0] : iText.Split(',');
+				Array aArray = Array.CreateInstance(iType.GetElementType(), aItems.Length);
+				for (int i = 0; i < aItems.Length; i++) aArray.SetValue(Parse(aItems[i].Trim(), iType.GetElementType(), iRoot), i);
 				return aArray;
 			}
 			if (iType == typeof(Vector2) || iType == typeof(Vector3) || iType == typeof(Color))

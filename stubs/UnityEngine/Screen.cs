@@ -24,8 +24,6 @@ namespace UnityEngine
 		public static float flareStrength;
 		public static Material skybox;
 
-		static RenderSettings() { Reset(); }
-
 		// The engine's defaults for a new scene.
 		public static void Reset()
 		{

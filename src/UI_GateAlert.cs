@@ -1,17 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// An on/off value shown on its own text.
-/// </summary>
-public class UI_Switch : MonoBehaviour
-{
-	public void SetValue(bool iValue)
-	{
-		GetComponent<SpriteText>().Text = GameStrings.GetString(iValue ? "Option_On" : "Option_Off");
-	}
-}
-
-/// <summary>
 /// Warns for a while, at the gate, that the party gate is losing HP.
 /// </summary>
 public class UI_GateAlert : MonoBehaviour
@@ -37,12 +26,4 @@ public class UI_GateAlert : MonoBehaviour
 			GetComponent<SpriteText>().Text = string.Empty;
 		}
 	}
-}
-
-/// <summary>
-/// The size of what an object holds (Menu_Credits wraps its scroll by it).
-/// </summary>
-public class UI_Area : MonoBehaviour
-{
-	public Vector2 Size;
 }

@@ -18,24 +18,3 @@ public class UI_DropItem : MonoBehaviour
 		GetComponent<Renderer>().material = (Material)Resources.Load(mItem.GetIconPath(), typeof(Material));
 	}
 }
-
-/// <summary>
-/// The box a prize comes in: closed after Setup, showing the prize once opened.
-/// </summary>
-public class UI_TreasureBox : MonoBehaviour
-{
-	public SpriteText Box;
-	public SpriteText Contents;
-
-	public void Setup()
-	{
-		Box.Hide(false);
-		Contents.Hide(true);
-	}
-
-	public void Open()
-	{
-		Box.Hide(true);
-		Contents.Hide(false);
-	}
-}
