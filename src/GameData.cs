@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// ゲームのデータ管理
@@ -74,9 +75,9 @@ public class GameData : EL_Singleton<GameData> {
     // so DateTime.Parse is never handed an empty value.
     string _date = GetString( PREFIX_DAILY_BONUS, KEY_LAST_DATE, null );
     if ( _date != null && _date != string.Empty ) {
-      // Parses with the current culture, matching the DateTime.ToString() used in Save; a stored
-      // string that no longer parses throws here.
-      DailyBonuses.SetLastBonusDate( DateTime.Parse( _date ) );
+      // Parses with the invariant culture, matching the ToString used in Save, so a change of the
+      // device's culture keeps the stored date readable.
+      DailyBonuses.SetLastBonusDate( DateTime.Parse( _date, CultureInfo.InvariantCulture ) );
     }
 
     //コイン
@@ -209,7 +210,7 @@ public class GameData : EL_Singleton<GameData> {
     GameData.SetInt( PREFIX_SOUND_MANAGER, KEY_IS_SE, SoundManager.IsSE() ? 1 : 0 );
 
     //デイリーボーナス
-    GameData.SetString( PREFIX_DAILY_BONUS, KEY_LAST_DATE, DailyBonuses.GetLastBonusDate().ToString() );
+    GameData.SetString( PREFIX_DAILY_BONUS, KEY_LAST_DATE, DailyBonuses.GetLastBonusDate().ToString( CultureInfo.InvariantCulture ) );
     GameData.SetInt( PREFIX_DAILY_BONUS, KEY_COUNT, DailyBonuses.GetPayableBonusCount() );
     GameData.SetInt( PREFIX_DAILY_BONUS, KEY_INDEX, DailyBonuses.GetPayableBonusIndex() );
 

@@ -66,7 +66,7 @@ public class Gate_Enemy : UnitController {
   /// </summary>
   private int GetLineIndex( int iLine )
   {
-    int _center = this.LineCount / 2;
+    int _center = ( this.LineCount - 1 ) / 2;
     int _line = iLine % this.LineCount;
     int _from = ( _line + 1 ) / 2;
     return _line % 2 == 0 ? _center - _from : _center + _from;

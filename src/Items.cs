@@ -72,7 +72,7 @@ public class Items : EL_XMLImportSingleton<Items>
 		}
 		// A slot may be filled only while owned count exceeds slots already holding this item,
 		// e.g. owning 2 with 2 slotted refuses a third.
-		if (aItem.GetPossessCount() - GetItemSlotCount(iItemID) == 0) {
+		if (aItem.GetPossessCount() - GetItemSlotCount(iItemID) <= 0) {
 			return false;
 		}
 		int aEmptySlot = GetEmptySlot();

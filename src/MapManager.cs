@@ -80,7 +80,7 @@ public class MapManager : EL_Singleton<MapManager>
 		// only roots left are the new map's objects.
 		Transform aSceneRoot = new GameObject().transform;
 		foreach (Transform aTransform in FindObjectsOfType(typeof(Transform))) {
-			if (aTransform.parent == null) {
+			if (aTransform.parent == null && aTransform != aSceneRoot) {
 				aTransform.parent = aSceneRoot;
 			}
 		}
@@ -92,7 +92,7 @@ public class MapManager : EL_Singleton<MapManager>
 		// New roots become map children; parked objects go back to being roots before the
 		// temporary parent is destroyed with nothing under it.
 		foreach (Transform aTransform in FindObjectsOfType(typeof(Transform))) {
-			if (aTransform.parent == null) {
+			if (aTransform.parent == null && aTransform != aSceneRoot) {
 				aTransform.parent = sTransform;
 			}
 			else if (aTransform.parent == aSceneRoot) {

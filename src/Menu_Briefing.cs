@@ -307,6 +307,35 @@ public class Menu_Briefing : ELEZ_Menu
 			StageValue.Text = string.Format("{0}", Stages.GetCurrentIndex() + 1);
 		}
 
+		// ステータス計算
+		float aRate = 1.0f;
+		float aRateHP = 1.0f;
+		float aRateSpeed = 1.0f;
+
+		for (int i = 0; i < Items.SLOT_MAX; i++) {
+			Item aItem = Items.GetItemSlot(i);
+			if (aItem == null) {
+				continue;
+			}
+			// Slots whose item is no longer owned are emptied here, before the icons are drawn.
+			if (aItem.GetPossessCount() == 0) {
+				Items.SetItemSlot(i, 0);
+				continue;
+			}
+			// Only ids 2, 3 and 4 add to a displayed rate.
+			switch (aItem.ID) {
+			case 2:	// 攻撃
+				aRate += aItem.Rate;
+				break;
+			case 3:	// HP
+				aRateHP += aItem.Rate;
+				break;
+			case 4:	// 速力
+				aRateSpeed += aItem.Rate;
+				break;
+			}
+		}
+
 		// リストアイコンと登録番号の整合
 		foreach (UI_SelectItem aSelectItemUI in mSelectItemUIs) {
 			aSelectItemUI.UpdateStatus();
@@ -327,35 +356,6 @@ public class Menu_Briefing : ELEZ_Menu
 			UI_ItemSlot aUI = ItemSlots[i];
 			Item aItem = Items.GetItemSlot(i);
 			aUI.SetItemID(aItem != null ? aItem.ID : 0);
-		}
-
-		// ステータス計算
-		float aRate = 1.0f;
-		float aRateHP = 1.0f;
-		float aRateSpeed = 1.0f;
-
-		for (int i = 0; i < Items.SLOT_MAX; i++) {
-			Item aItem = Items.GetItemSlot(i);
-			if (aItem == null) {
-				continue;
-			}
-			// Slots whose item is no longer owned are emptied here.
-			if (aItem.GetPossessCount() == 0) {
-				Items.SetItemSlot(i, 0);
-				continue;
-			}
-			// Only ids 2, 3 and 4 add to a displayed rate.
-			switch (aItem.ID) {
-			case 2:	// 攻撃
-				aRate += aItem.Rate;
-				break;
-			case 3:	// HP
-				aRateHP += aItem.Rate;
-				break;
-			case 4:	// 速力
-				aRateSpeed += aItem.Rate;
-				break;
-			}
 		}
 
 		HP.Text = string.Format(GameStrings.GetString("Briefing_StatusRate"), aRateHP);

@@ -102,11 +102,11 @@ public class Menu_BuyItem : ELEZ_Menu
 
 	/// <summary>
 	/// Quantity stays between 1 and 99 minus owned count, e.g. owning 95 caps it at 4; with 99
-	/// owned the maximum falls below 1.
+	/// owned it stays 1.
 	/// </summary>
 	private void SetCount(int iCount)
 	{
-		int aMax = 99 - mItem.GetItem().GetPossessCount();
+		int aMax = Mathf.Max(99 - mItem.GetItem().GetPossessCount(), 1);
 		mQuantity = Mathf.Clamp(iCount, 1, aMax);
 	}
 

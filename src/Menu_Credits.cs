@@ -50,10 +50,10 @@ public class Menu_Credits : ELEZ_Menu
 		aPosition.y += ScrollSpeed * (1.0f / 30.0f);
 
 		UI_Area aArea = Scroll.GetComponent<UI_Area>();
-		// Once the bottom edge passes half the base height, the list restarts half a screen below
-		// centre.
+		// Once the bottom edge passes half the base height, the list restarts half the base height
+		// below centre.
 		if(aPosition.y - aArea.Size.y > (GUIManager.GetBasedResolution().y * 0.5f)) {
-			aPosition.y = (0 - (Screen.height * 0.5f));
+			aPosition.y = (0 - (GUIManager.GetBasedResolution().y * 0.5f));
 		}
 
 		Scroll.localPosition = aPosition;

@@ -190,34 +190,37 @@ public class Menu_Result : ELEZ_Menu
 				aSeconds += 1.0f / 30.0f;
 			}
 		
-			// Do unit unlock.
-			if( UnitUIs[ 0 ].GetDropItem() != null )
+			// Do unit unlock, one filled unlock box after another.
+			for( int i = 0; i < UnitUIs.Length; i++ )
 			{
-				// Create unlock UI.
-				Transform aUnlockUI = GUIManager.CreateUI( "UI_Unlock" );
-				aUnlockUI.parent = UnitUIs[ 0 ].transform;
-				aUnlockUI.localPosition = Vector3.zero;
-				aUnlockUI.localScale = Vector3.one;
-				
-				// Wait.
-				aWait = 0.5f;
-				aSeconds = 0.0f;
-				while( aSeconds < aWait )
+				if( UnitUIs[ i ].GetDropItem() != null )
 				{
-					yield return null;
-					aSeconds += 1.0f / 30.0f;
-				}
+					// Create unlock UI.
+					Transform aUnlockUI = GUIManager.CreateUI( "UI_Unlock" );
+					aUnlockUI.parent = UnitUIs[ i ].transform;
+					aUnlockUI.localPosition = Vector3.zero;
+					aUnlockUI.localScale = Vector3.one;
+				
+					// Wait.
+					aWait = 0.5f;
+					aSeconds = 0.0f;
+					while( aSeconds < aWait )
+					{
+						yield return null;
+						aSeconds += 1.0f / 30.0f;
+					}
 			
-				// Open treasure box.
-				UnitUIs[ 0 ].GetComponent< UI_TreasureBox >().Open();
+					// Open treasure box.
+					UnitUIs[ i ].GetComponent< UI_TreasureBox >().Open();
 				
-				// Wait.
-				aWait = 1.8f;
-				aSeconds = 0.0f;
-				while( aSeconds < aWait )
-				{
-					yield return null;
-					aSeconds += 1.0f / 30.0f;
+					// Wait.
+					aWait = 1.8f;
+					aSeconds = 0.0f;
+					while( aSeconds < aWait )
+					{
+						yield return null;
+						aSeconds += 1.0f / 30.0f;
+					}
 				}
 			}
 		}

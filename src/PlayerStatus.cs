@@ -42,7 +42,7 @@ public class PlayerStatus : EL_IDMapValue<int>
 	public				float			GetPowerShort()			{ return GetCurrentLevel().Power.Short; }
 	public				float			GetPowerLong()			{ return GetCurrentLevel().Power.Long; }
 
-	public				Level			GetLevel(int iLevel)	{ return Levels[Mathf.Max(iLevel-1, 0)]; }
+	public				Level			GetLevel(int iLevel)	{ return Levels[Mathf.Clamp(iLevel-1, 0, Levels.Length-1)]; }
 	public				Level			GetCurrentLevel()		{ return GetLevel(GetLevel()); }
 	public				int				GetLevelMax()			{ return Levels.Length; }
 

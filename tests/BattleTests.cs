@@ -115,6 +115,8 @@ public class BattleTests
 		var aPositions = Enumerable.Range(0, 6).Select(i => aEnemyGate.Generate(1, i, 1).transform.position).ToArray();
 		Assert.True(aPositions.All(aPosition => aPosition.x == 25) && aPositions[0] == aPositions[5]);
 		Assert.Equal(new[] { -3f, -1.5f, 0, 1.5f, 3f }, aPositions.Take(5).Select(aPosition => MathF.Round(aPosition.z, 1)).OrderBy(aDepth => aDepth));
+		aEnemyGate.LineCount = 4;	// an even count keeps every line inside the gate's width
+		Assert.Equal(new[] { -2.25f, -0.75f, 0.75f, 2.25f }, Enumerable.Range(0, 4).Select(i => MathF.Round(aEnemyGate.Generate(1, i, 1).transform.position.z, 2)).OrderBy(aDepth => aDepth));
 		var aPartyGate = BattleManager.GetPartyGate(); aPartyGate.GenerateRandom(1, 4);
 		Assert.Equal(new[] { -3f, -1.5f, 1.5f, 3f }, aPartyGate.GetComponentsInChildren<PartyController>().Select(aParty => MathF.Round(aParty.transform.position.z, 1)).OrderBy(aDepth => aDepth));
 

@@ -38,13 +38,15 @@ public class ResultTests
 	{
 		var aPlay = Battle();
 		DropItems.AddItem(Items.GetItem(1));
+		Stages.GetCurrentStage().ReleaseGadgetID = 2;
 		string aFirst = Until(aPlay, "Menu_Result");
 		Assert.Contains("\"[?]\"", aFirst);
 		Assert.DoesNotContain("\"Swordsman\"", aFirst);
 		int aTotal = Coin(aFirst, 100);
-		string aOpen = aPlay.Do("press Next", "wait 4", "screen");
+		string aOpen = aPlay.Do("press Next", "wait 7", "screen");
 		Assert.StartsWith("Menu_Result", aOpen.Trim());
 		Assert.Contains("\"Swordsman\"", aOpen);
+		Assert.Contains("\"Cannon\"", aOpen);	// the second unlock is opened too
 		string aShop = aPlay.Do("press Next", "wait 4", "press Tab_Party", "wait 1", "screen");
 		Assert.Contains("Next: Stage 2", aShop);
 		Assert.Contains("\"> NEW\"", aShop);

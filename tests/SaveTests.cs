@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,24 @@ public class SaveTests
 		Assert.Matches("(?s)\"800\".*\"체력\"\\s+\"Lv 2/5\"", aPlay.ToShop());
 		Assert.Matches("(?s)\\[Party_0\\]\\s+\"궁수 \\[15\\]\".*\\[Item_0\\]\\s+\"회복약\"",
 			aPlay.Do("press Next", "wait 5", "screen", "press Next", "wait 1", "press Next", "wait 1", "screen"));
+	}
+
+	[Fact]
+	public void DateOfTheBonusOutlivesACultureChange()
+	{
+		var aCulture = CultureInfo.CurrentCulture;
+		try {
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			var aPlay = new Play(Play.Finished(("Coin_Count", 777)));
+			aPlay.Do("wait 5", "quit");
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Coin.Set(0);	// a new process starts with none
+			aPlay.Host.Boot(aPlay.PrefsPath);
+			Assert.Contains("Menu_Main [enabled]\n  \"777\"", aPlay.ToShop());
+		}
+		finally {
+			CultureInfo.CurrentCulture = aCulture;
+		}
 	}
 
 	[Fact]
