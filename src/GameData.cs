@@ -95,7 +95,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //仲間スロット
-    for ( int i = 0; i < 6; ++i ) {
+    for ( int i = 0; i < Parties.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_PARTY_SLOT_FORMAT, i );
       // A slot ID of 0 is what Save writes for an empty slot.
       Parties.SetPartySlot( i, GetInt( _prefix, KEY_ID, 0 ) );
@@ -110,7 +110,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //特技スロット
-    for ( int i = 0; i < 2; ++i ) {
+    for ( int i = 0; i < SpecialArts.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_SPECIAL_ART_SLOT_FORMAT, i );
       SpecialArts.SetSpecialArtSlot( i, GetInt( _prefix, KEY_ID, 0 ) );
     }
@@ -123,7 +123,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //アイテムスロット
-    for ( int i = 0; i < 5; ++i ) {
+    for ( int i = 0; i < Items.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_ITEM_SLOT_FORMAT, i );
       Items.SetItemSlot( i, GetInt( _prefix, KEY_ID, 0 ) );
     }
@@ -227,7 +227,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //仲間スロット
-    for ( int i = 0; i < 6; ++i ) {
+    for ( int i = 0; i < Parties.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_PARTY_SLOT_FORMAT, i );
       Party _info = Parties.GetPartySlot( i );
       GameData.SetInt( _prefix, KEY_ID, _info != null ? _info.ID : 0 );
@@ -242,7 +242,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //特技スロット
-    for ( int i = 0; i < 2; ++i ) {
+    for ( int i = 0; i < SpecialArts.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_SPECIAL_ART_SLOT_FORMAT, i );
       SpecialArt _info = SpecialArts.GetSpecialArtSlot( i );
       GameData.SetInt( _prefix, KEY_ID, _info != null ? _info.ID : 0 );
@@ -256,7 +256,7 @@ public class GameData : EL_Singleton<GameData> {
     }
 
     //アイテムスロット
-    for ( int i = 0; i < 5; ++i ) {
+    for ( int i = 0; i < Items.SLOT_MAX; ++i ) {
       string _prefix = string.Format( PREFIX_ITEM_SLOT_FORMAT, i );
       Item _info = Items.GetItemSlot( i );
       GameData.SetInt( _prefix, KEY_ID, _info != null ? _info.ID : 0 );

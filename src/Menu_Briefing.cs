@@ -107,9 +107,9 @@ public class Menu_Briefing : ELEZ_Menu
 		// パーティーのスロットを外す
 		string aPartySlotID = GetValueFromPrefix(iButton.name, PARTY_SLOT_PREFIX);
 		if (aPartySlotID != null) {
-			int iPartySlot;
-			if (int.TryParse(aPartySlotID, out iPartySlot)) {
-				Parties.SetPartySlot(iPartySlot, 0);
+			int aPartySlot;
+			if (int.TryParse(aPartySlotID, out aPartySlot)) {
+				Parties.SetPartySlot(aPartySlot, 0);
 				UpdateStatus();
 			}
 			return;
@@ -118,9 +118,9 @@ public class Menu_Briefing : ELEZ_Menu
 		// 必殺技のスロットを外す
 		string aSpecialArtSlotID = GetValueFromPrefix(iButton.name, SPECIAL_ART_SLOT_PREFIX);
 		if (aSpecialArtSlotID != null) {
-			int iSpecialArtSlot;
-			if (int.TryParse(aSpecialArtSlotID, out iSpecialArtSlot)) {
-				SpecialArts.SetSpecialArtSlot(iSpecialArtSlot, 0);
+			int aSpecialArtSlot;
+			if (int.TryParse(aSpecialArtSlotID, out aSpecialArtSlot)) {
+				SpecialArts.SetSpecialArtSlot(aSpecialArtSlot, 0);
 				UpdateStatus();
 			}
 			return;
@@ -129,10 +129,10 @@ public class Menu_Briefing : ELEZ_Menu
 		// アイテムのスロットを外す
 		string aItemSlotID = GetValueFromPrefix(iButton.name, ITEM_SLOT_PREFIX);
 		if (aItemSlotID != null) {
-			int iItemSlot;
-			if (int.TryParse(aItemSlotID, out iItemSlot)) {
+			int aItemSlot;
+			if (int.TryParse(aItemSlotID, out aItemSlot)) {
 				// Item id 0 finds no item, so the slot becomes null.
-				Items.SetItemSlot(iItemSlot, 0);
+				Items.SetItemSlot(aItemSlot, 0);
 				UpdateStatus();
 			}
 		}
@@ -324,13 +324,13 @@ public class Menu_Briefing : ELEZ_Menu
 			}
 			// Only ids 2, 3 and 4 add to a displayed rate.
 			switch (aItem.ID) {
-			case 2:	// 攻撃
+			case Item.ID_ATTACK_UP:	// 攻撃
 				aRate += aItem.Rate;
 				break;
-			case 3:	// HP
+			case Item.ID_DEFENCE_UP:	// HP
 				aRateHP += aItem.Rate;
 				break;
-			case 4:	// 速力
+			case Item.ID_SPEED_UP:	// 速力
 				aRateSpeed += aItem.Rate;
 				break;
 			}

@@ -106,7 +106,7 @@ public class Menu_BuyItem : ELEZ_Menu
 	/// </summary>
 	private void SetCount(int iCount)
 	{
-		int aMax = Mathf.Max(99 - mItem.GetItem().GetPossessCount(), 1);
+		int aMax = Mathf.Max(Item.POSSESS_MAX - mItem.GetItem().GetPossessCount(), 1);
 		mQuantity = Mathf.Clamp(iCount, 1, aMax);
 	}
 
@@ -120,9 +120,9 @@ public class Menu_BuyItem : ELEZ_Menu
 	/// </summary>
 	private int AddCount(int iCount)
 	{
-		int aTemp = GetCount();
-		SetCount(aTemp + iCount);
-		return GetCount() - aTemp;
+		int aPreviousCount = GetCount();
+		SetCount(aPreviousCount + iCount);
+		return GetCount() - aPreviousCount;
 	}
 
 	private void UpdateStatus()

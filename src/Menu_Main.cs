@@ -97,14 +97,12 @@ public class Menu_Main : ELEZ_Menu
 					continue;
 				}
 				
-				int aTabItemNumber = i;
-				
 				// Finds the Tab whose integer equals the button's index, so TabItems must follow
 				// the enum order.
-				Tab[] aTabItemNumbers = ( Tab[] )System.Enum.GetValues( typeof( Tab ) );
-				foreach( Tab aTab in aTabItemNumbers )
+				Tab[] aTabs = ( Tab[] )System.Enum.GetValues( typeof( Tab ) );
+				foreach( Tab aTab in aTabs )
 				{
-					if( ( int )aTab != aTabItemNumber )
+					if( ( int )aTab != i )
 					{
 						continue;
 					}
@@ -417,12 +415,12 @@ public class Menu_Main : ELEZ_Menu
 			if( mSelectedItem.GetItemType() == ShopItemType.STATUS )
 			{
 				int aStatusID = mSelectedItem.GetID();
-				if( aStatusID == 2 )
+				if( aStatusID == PlayerStatus.ID_PLAYER_ATTACK_SHORT )
 				{
 					// Play on rank up.
 					mPlayer.ChangeState( UnitState.ACTION_000 );
 				}
-				else if( aStatusID == 3 )
+				else if( aStatusID == PlayerStatus.ID_PLAYER_ATTACK_LONG )
 				{
 					// Play on purge.
 					mPlayer.ChangeState( UnitState.ACTION_001 );
@@ -561,29 +559,29 @@ public class Menu_Main : ELEZ_Menu
 		case Tab.ITEM:
 			
 			ShopItem aItem = null;
-			UI_ShopItem aItemUIs = null;
+			UI_ShopItem aShopItemUI = null;
 			
 			foreach( Item aItemInfo in global::Items.GetItems() )
 			{
 				aItem = new ShopItem_Item( aItemInfo );
-				aItemUIs = ( UI_ShopItem )Instantiate( ShopItemUI );
-				aItemUIs.SetShopItem( aItem );
-				Items.AddItem( aItemUIs.GetComponent< UI_ScrollListItem >() );
-				aItemUIs.Setup();
+				aShopItemUI = ( UI_ShopItem )Instantiate( ShopItemUI );
+				aShopItemUI.SetShopItem( aItem );
+				Items.AddItem( aShopItemUI.GetComponent< UI_ScrollListItem >() );
+				aShopItemUI.Setup();
 				
-				mShopItemUIs.Add( aItemUIs );
+				mShopItemUIs.Add( aShopItemUI );
 			}
 			
 			// The item tab lists consumable items first, then in-app products.
 			foreach( Product aProduct in new List<Product>( Products.GetProducts() ) { Products.GetRestoreDummyProduct() } )
 			{
 				aItem = new ShopItem_Product( aProduct );
-				aItemUIs = ( UI_ShopItem )Instantiate( ShopItemUI );
-				aItemUIs.SetShopItem( aItem );
-				Items.AddItem( aItemUIs.GetComponent< UI_ScrollListItem >() );
-				aItemUIs.Setup();
+				aShopItemUI = ( UI_ShopItem )Instantiate( ShopItemUI );
+				aShopItemUI.SetShopItem( aItem );
+				Items.AddItem( aShopItemUI.GetComponent< UI_ScrollListItem >() );
+				aShopItemUI.Setup();
 				
-				mShopItemUIs.Add( aItemUIs );
+				mShopItemUIs.Add( aShopItemUI );
 			}
 			
 			break;

@@ -42,16 +42,16 @@ public class Menu_Option : ELEZ_Menu
 		}
 		else if( iButton.name == "ArrowNext" )
 		{
-			// Cycles through the first three Localize.Language values; adding 3 before subtracting
+			// Cycles through the Localize.Language values before MAX; adding MAX before subtracting
 			// keeps the previous step from going negative (0 gives 2).
-			mCurrentLanguage = ( mCurrentLanguage + 1 ) % 3;
+			mCurrentLanguage = ( mCurrentLanguage + 1 ) % ( int )Localize.Language.MAX;
 			Localize.SetLanguage( ( ( Localize.Language )mCurrentLanguage ).ToString() );
 		
 			GUIManager.UpdateStatusAll();
 		}
 		else if( iButton.name == "ArrowPrevious" )
 		{
-			mCurrentLanguage = ( mCurrentLanguage + 3 - 1 ) % 3;
+			mCurrentLanguage = ( mCurrentLanguage + ( int )Localize.Language.MAX - 1 ) % ( int )Localize.Language.MAX;
 			Localize.SetLanguage( ( ( Localize.Language )mCurrentLanguage ).ToString() );
 		
 			GUIManager.UpdateStatusAll();
