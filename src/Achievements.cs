@@ -26,83 +26,78 @@ public class Achievements : EL_XMLImportSingleton<Achievements> {
 		// Does nothing while the achievement manager has no instance.
 		if( aAchievementManager == null ) return;
 
-		int aOwnedCoin = Coin.GetCount();
+		int aTotalCoin = Coin.GetCount();
 		int aStageIndex = Stages.GetCurrentIndex();
 
 		bool aIsAllStageClear = Stages.IsAllStageClear();
-		bool aIsOddClear = Stages.IsSpecialStageClear();
+		bool aIsSpecialStageClear = Stages.IsSpecialStageClear();
 
-		// 印章対象キャラクター
-		const int SEAL_TARGET_COUNT = 3;
+		const int PLAYER_STATUS_COUNT = 3;
 
 		// プレーヤー天秤
-		bool mIsMaxPlayer = true;
+		bool aIsMaxPlayer = true;
 		// Status IDs start at 1; the player check covers IDs 1 to 3.
-		for( int pi = 1; pi <= SEAL_TARGET_COUNT; pi++ )
+		for( int i = 1; i <= PLAYER_STATUS_COUNT; i++ )
 		{
-			int aLevel = PlayerStatuses.GetStatus( pi ).GetLevel();
-			int aLevelMax = PlayerStatuses.GetStatus( pi ).GetLevelMax();
-			bool currentMax = ( aLevel == aLevelMax );
-			mIsMaxPlayer = mIsMaxPlayer && currentMax;
+			int aLevel = PlayerStatuses.GetStatus( i ).GetLevel();
+			int aLevelMax = PlayerStatuses.GetStatus( i ).GetLevelMax();
+			aIsMaxPlayer = aIsMaxPlayer && ( aLevel == aLevelMax );
 		}
 		
 		// スキル天秤
-		bool mIsMaxSpecialArt = true;
+		bool aIsMaxSpecialArt = true;
 		// Loops 1 to Length; this assumes GetSpecialArt takes 1-based IDs.
 		for( int i = 1; i <= SpecialArts.GetSpecialArts().Length; i++ )
 		{
 			int aLevel = SpecialArts.GetSpecialArt( i ).GetLevel();
 			int aLevelMax = SpecialArts.GetSpecialArt( i ).GetLevelMax();
-			bool currentMax = ( aLevel == aLevelMax );
-			mIsMaxSpecialArt = mIsMaxSpecialArt && currentMax;
+			aIsMaxSpecialArt = aIsMaxSpecialArt && ( aLevel == aLevelMax );
 		}
 		
 		// パーティ天秤
-		bool mIsMaxParty = true;
-		for( int pi = 1; pi <= Parties.GetParties().Length; pi++ )
+		bool aIsMaxParty = true;
+		for( int i = 1; i <= Parties.GetParties().Length; i++ )
 		{
-			int aLevel = Parties.GetParty( pi ).GetLevel();
-			int aLevelMax = Parties.GetParty( pi ).GetLevelMax();
-			bool currentMax = ( aLevel == aLevelMax );
-			mIsMaxParty = mIsMaxParty && currentMax;
+			int aLevel = Parties.GetParty( i ).GetLevel();
+			int aLevelMax = Parties.GetParty( i ).GetLevelMax();
+			aIsMaxParty = aIsMaxParty && ( aLevel == aLevelMax );
 		}
 		
 		// ギミック天秤
-		bool mIsMaxGadget = true;
+		bool aIsMaxGadget = true;
 		// Gadget IDs 1 to 4 are checked.
-		for( int pi = 1; pi <= 4; pi++ )
+		for( int i = 1; i <= 4; i++ )
 		{
-			int aLevel = Gadgets.GetGadget( pi ).GetLevel();
-			int aLevelMax = Gadgets.GetGadget( pi ).GetLevelMax();
-			bool currentMax = ( aLevel == aLevelMax );
-			mIsMaxGadget = mIsMaxGadget && currentMax;
+			int aLevel = Gadgets.GetGadget( i ).GetLevel();
+			int aLevelMax = Gadgets.GetGadget( i ).GetLevelMax();
+			aIsMaxGadget = aIsMaxGadget && ( aLevel == aLevelMax );
 		}
 		
-		foreach( Achievement achievement in sAchievements )
+		foreach( Achievement aAchievement in sAchievements )
 		{
-			switch( achievement.Type )
+			switch( aAchievement.Type )
 			{
 			case AchievementType.COIN:
 				// Progress is a clamped percentage, e.g. 250 coins of 1000 gives 25.
-				float aProgress = Mathf.Clamp( ( (float)aOwnedCoin / (float)achievement.Parameter ) * 100f, 0f, 100f );
-				aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+				float aProgress = Mathf.Clamp( ( (float)aTotalCoin / (float)aAchievement.Parameter ) * 100f, 0f, 100f );
+				aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 				break;
 			
 			case AchievementType.STAGE_CLEAR:
 				// Parameter 0 and Parameter equal to the stage count are all-or-nothing; any other
 				// value is a stage-index target.
-				if( achievement.Parameter == 0 )
+				if( aAchievement.Parameter == 0 )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aIsOddClear ? 100 : 0f );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsSpecialStageClear ? 100 : 0f );
 				}
-				else if( achievement.Parameter == Stages.GetStageCount() )
+				else if( aAchievement.Parameter == Stages.GetStageCount() )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aIsAllStageClear ? 100 : 0f );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsAllStageClear ? 100 : 0f );
 				}
 				else
 				{
-					aProgress = Mathf.Clamp( ( (float)aStageIndex / (float)achievement.Parameter ) * 100f, 0f, 100f );
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+					aProgress = Mathf.Clamp( ( (float)aStageIndex / (float)aAchievement.Parameter ) * 100f, 0f, 100f );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 					
 				}
 				break;
@@ -110,58 +105,58 @@ public class Achievements : EL_XMLImportSingleton<Achievements> {
 			case AchievementType.STRENGTH_PLAYER:
 				// Parameter 0 means every target is at max level; any other value is the ID of one
 				// entry, reported as level/max, e.g. 3/10 gives 30.
-				if( achievement.Parameter == 0 )
+				if( aAchievement.Parameter == 0 )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, mIsMaxPlayer ? 100 : 0 );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsMaxPlayer ? 100 : 0 );
 				}
 				else
 				{
-					int aLevel = PlayerStatuses.GetStatus( achievement.Parameter ).GetLevel();
-					int aLevelMax = PlayerStatuses.GetStatus( achievement.Parameter ).GetLevelMax();
+					int aLevel = PlayerStatuses.GetStatus( aAchievement.Parameter ).GetLevel();
+					int aLevelMax = PlayerStatuses.GetStatus( aAchievement.Parameter ).GetLevelMax();
 					aProgress = Mathf.Clamp( ( (float)aLevel / (float)aLevelMax ) * 100f, 0f, 100f );
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 				}
 				break;
 			
 			case AchievementType.STRENGTH_SKILL:
-				if( achievement.Parameter == 0 )
+				if( aAchievement.Parameter == 0 )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, mIsMaxSpecialArt ? 100 : 0 );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsMaxSpecialArt ? 100 : 0 );
 				}
 				else
 				{
-					int aLevel = SpecialArts.GetSpecialArt( achievement.Parameter ).GetLevel();
-					int aLevelMax = SpecialArts.GetSpecialArt( achievement.Parameter ).GetLevelMax();
+					int aLevel = SpecialArts.GetSpecialArt( aAchievement.Parameter ).GetLevel();
+					int aLevelMax = SpecialArts.GetSpecialArt( aAchievement.Parameter ).GetLevelMax();
 					aProgress = Mathf.Clamp( ( (float)aLevel / (float)aLevelMax ) * 100f, 0f, 100f );
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 				}
 				break;
 			
 			case AchievementType.STRENGTH_PARTY:
-				if( achievement.Parameter == 0 )
+				if( aAchievement.Parameter == 0 )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, mIsMaxParty ? 100 : 0 );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsMaxParty ? 100 : 0 );
 				}
 				else
 				{
-					int aLevel = Parties.GetParty( achievement.Parameter ).GetLevel();
-					int aLevelMax = Parties.GetParty( achievement.Parameter ).GetLevelMax();
+					int aLevel = Parties.GetParty( aAchievement.Parameter ).GetLevel();
+					int aLevelMax = Parties.GetParty( aAchievement.Parameter ).GetLevelMax();
 					aProgress = Mathf.Clamp( ( (float)aLevel / (float)aLevelMax ) * 100f, 0f, 100f );
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 				}
 				break;
 			
 			case AchievementType.STRENGTH_GIMMICK:
-				if( achievement.Parameter == 0 )
+				if( aAchievement.Parameter == 0 )
 				{
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, mIsMaxGadget ? 100 : 0 );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aIsMaxGadget ? 100 : 0 );
 				}
 				else
 				{
-					int aLevel = Gadgets.GetGadget( achievement.Parameter ).GetLevel();
-					int aLevelMax = Gadgets.GetGadget( achievement.Parameter ).GetLevelMax();
+					int aLevel = Gadgets.GetGadget( aAchievement.Parameter ).GetLevel();
+					int aLevelMax = Gadgets.GetGadget( aAchievement.Parameter ).GetLevelMax();
 					aProgress = Mathf.Clamp( ( (float)aLevel / (float)aLevelMax ) * 100f, 0f, 100f );
-					aAchievementManager.ReportAchievementProgressImmidiate( achievement.ID, aProgress );
+					aAchievementManager.ReportAchievementProgressImmidiate( aAchievement.ID, aProgress );
 				}
 				break;
 			}

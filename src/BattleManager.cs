@@ -162,11 +162,10 @@ public class BattleManager : MonoBehaviour {
 		Transform aResource_Cost = (Transform)Resources.Load( "Objects/CostController", typeof( Transform ) );
 		mCostController = SceneManager.Instantiate( aResource_Cost ).GetComponent<CostController>();
 		aResource_Cost = null;
-		GameObject aResource_Stage = new GameObject();
-		aResource_Stage.name = "StageController";
-		Transform aStageTransform = aResource_Stage.transform;
-		aStageTransform.parent = SceneManager.GetSceneRoot();
-		mStageController = aResource_Stage.AddComponent<StageController>();
+		GameObject aStageObject = new GameObject();
+		aStageObject.name = "StageController";
+		aStageObject.transform.parent = SceneManager.GetSceneRoot();
+		mStageController = aStageObject.AddComponent<StageController>();
 		DropItems.Initialize();
 
 		mBattleMenu.UpdateStatus();

@@ -21,8 +21,8 @@ public class GameManager : EL_Singleton<GameManager> {
   {
     T_TYPE _component = ( T_TYPE )Instantiate( iResource );
     if ( iIsRemoveClone ) {
-      GameObject _game = _component.gameObject;
-      _game.name = _game.name.Replace( "(Clone)", string.Empty );
+      GameObject _gameObject = _component.gameObject;
+      _gameObject.name = _gameObject.name.Replace( "(Clone)", string.Empty );
     }
     return _component;
   }

@@ -95,9 +95,9 @@ public class Gate_Enemy : UnitController {
     int _placementCount = _stageController.GetPlacementCount();
 
     //敵の数
-    int _rockCount = UnitManager.GetClassCount(UnitClass.ENEMY);
+    int _enemyCount = UnitManager.GetClassCount(UnitClass.ENEMY);
     // Enemies still on the field are subtracted, so the gauge shows placements already cleared.
-    _placementCount -= _rockCount;
+    _placementCount -= _enemyCount;
 
     int _placementMax = _stageController.GetPlacementMax();
 

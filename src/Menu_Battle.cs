@@ -75,20 +75,20 @@ public class Menu_Battle : ELEZ_Menu
 		}
 
 		// パーティーボタン
-		string aPartyID = GetValueFromPrefix(iButton.name, PARTY_BUTTON_PREFIX);
-		if (aPartyID != null) {
-			int iPartySlot;
+		string aPartySlotID = GetValueFromPrefix(iButton.name, PARTY_BUTTON_PREFIX);
+		if (aPartySlotID != null) {
+			int aPartySlot;
 			// The digits after "Party_" index PartySlots directly and are not range checked.
-			if (mIsParty && int.TryParse(aPartyID, out iPartySlot)) {
-				if (PartySlots[iPartySlot].IsCastable() && PartySlots[iPartySlot].IsSummon()) {
+			if (mIsParty && int.TryParse(aPartySlotID, out aPartySlot)) {
+				if (PartySlots[aPartySlot].IsCastable() && PartySlots[aPartySlot].IsSummon()) {
 					CostController aCostController = BattleManager.GetCostController();
-					Party aParty = Parties.GetPartySlot(iPartySlot);
+					Party aParty = Parties.GetPartySlot(aPartySlot);
 					// Cost is spent before the unit is generated, as a negative AddCost.
 					aCostController.AddCost(-aParty.Cost);
 				
 					Gate_Party aPartyGate = BattleManager.GetPartyGate();
 					aPartyGate.GenerateRandom(aParty.ID, 1);
-					PartySlots[iPartySlot].Cast();
+					PartySlots[aPartySlot].Cast();
 				}
 			}
 			// Party buttons return here so they never reach the base handler, even when ignored.
@@ -96,16 +96,16 @@ public class Menu_Battle : ELEZ_Menu
 		}
 
 		// 必殺技ボタン
-		string aSpecialArtID = GetValueFromPrefix(iButton.name, SPECIAL_ART_BUTTON_PREFIX);
-		if (aSpecialArtID != null) {
-			int iSpecialArtSlot;
-			if (mIsSpecialArts && int.TryParse(aSpecialArtID, out iSpecialArtSlot)) {
+		string aSpecialArtSlotID = GetValueFromPrefix(iButton.name, SPECIAL_ART_BUTTON_PREFIX);
+		if (aSpecialArtSlotID != null) {
+			int aSpecialArtSlot;
+			if (mIsSpecialArts && int.TryParse(aSpecialArtSlotID, out aSpecialArtSlot)) {
 				// The slot goes on cooldown only when the player actually performs the special
 				// art.
-				if (SpecialArtSlots[iSpecialArtSlot].IsCastable() &&
-					BattleManager.GetPlayer().ActionSpecialArt(SpecialArtSlots[iSpecialArtSlot].GetSpecialArt())
+				if (SpecialArtSlots[aSpecialArtSlot].IsCastable() &&
+					BattleManager.GetPlayer().ActionSpecialArt(SpecialArtSlots[aSpecialArtSlot].GetSpecialArt())
 					) {
-					SpecialArtSlots[iSpecialArtSlot].Cast();
+					SpecialArtSlots[aSpecialArtSlot].Cast();
 				}
 			}
 		}

@@ -171,13 +171,13 @@ public class SceneManager : EL_Singleton<SceneManager>
 		//シーン用のトランスフォーム生成
 		foreach (Game.Scene aScene in Enum.GetValues(typeof(Game.Scene)))
 		{
-			Transform aTransfrom = (new GameObject()).transform;	//生成
-			aTransfrom.name = aScene.ToString();					//名前
-			aTransfrom.parent = sTransform;							//親設定
-			aTransfrom.localPosition = Vector3.zero;				//ローカル座標初期化
-			aTransfrom.localRotation = Quaternion.identity;			//ローカル回転初期化
-			aTransfrom.localScale = Vector3.one;					//ローカルスケール初期化
-			sSceneTransforms.Add(aScene, aTransfrom);				//辞書に登録
+			Transform aTransform = (new GameObject()).transform;	//生成
+			aTransform.name = aScene.ToString();					//名前
+			aTransform.parent = sTransform;							//親設定
+			aTransform.localPosition = Vector3.zero;				//ローカル座標初期化
+			aTransform.localRotation = Quaternion.identity;			//ローカル回転初期化
+			aTransform.localScale = Vector3.one;					//ローカルスケール初期化
+			sSceneTransforms.Add(aScene, aTransform);				//辞書に登録
 		}
 
 		sFSM.Initialize(this);
