@@ -114,8 +114,7 @@ namespace UnityEngine
 		{
 			MethodInfo aMethod = iComponent is MonoBehaviour ? FindMethod(iComponent.GetType(), iName) : null;
 			if (aMethod == null) return false;
-			ParameterInfo[] aParameters = aMethod.GetParameters();
-			try { aMethod.Invoke(iComponent, aParameters.Length == 0 ? null : new[] { iArg }); }
+			try { aMethod.Invoke(iComponent, aMethod.GetParameters().Length == 0 ? null : new[] { iArg }); }
 			catch (Exception e) { Report(e is TargetInvocationException ? e.InnerException : e); }
 			return true;
 		}

@@ -105,9 +105,9 @@ namespace UnityEngine
 		// Sets a public (or the stand-ins' internal) field or settable property from its prefab text.
 		internal static void SetMember(Component iComponent, string iName, string iValue, GameObject iRoot)
 		{
-			const BindingFlags cFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			FieldInfo aField = iComponent.GetType().GetField(iName, cFlags);
-			PropertyInfo aProperty = aField == null ? iComponent.GetType().GetProperty(iName, cFlags) : null;
+			const BindingFlags FLAGS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			FieldInfo aField = iComponent.GetType().GetField(iName, FLAGS);
+			PropertyInfo aProperty = aField == null ? iComponent.GetType().GetProperty(iName, FLAGS) : null;
 			if (aField != null) aField.SetValue(iComponent, Parse(iValue, aField.FieldType, iRoot));
 			else if (aProperty != null && aProperty.CanWrite) aProperty.SetValue(iComponent, Parse(iValue, aProperty.PropertyType, iRoot));
 			else Engine.Log("Error: " + iComponent.GetType().Name + " has no member " + iName);
